@@ -1,0 +1,33 @@
+[System.Serializable]
+public class CustomLookAt : UnityEngine.MonoBehaviour {
+    public UnityEngine.Transform target;
+    public float speed;
+    private UnityEngine.Vector3 lookAtTarget;
+    public CustomLookAt()
+    {
+        this.speed = 0.5f;
+    }
+    public virtual void FixedUpdate()
+    {
+        if (null != this.target)
+        {
+            float time = UnityEngine.Time.deltaTime;
+            UnityEngine.Vector3 currentTarget = this.lookAtTarget;
+            UnityEngine.Vector3 position = this.target.position;
+            // Eases the look point toward the target at speed * deltaTime per step.
+            this.lookAtTarget = UnityEngine.Vector3.Lerp(currentTarget, position, time * this.speed);
+            // x and z get quaternion components, not positions, so only y follows the target.
+            this.lookAtTarget.x = (float) ((UnityEngine.Component) this).transform.rotation.x;
+            this.lookAtTarget.z = (float) ((UnityEngine.Component) this).transform.rotation.z;
+            ((UnityEngine.Component) this).transform.LookAt(this.lookAtTarget);
+            return;
+        }
+        return;
+    }
+    
+    public virtual void Main()
+    {
+        return;
+    }
+    
+}
