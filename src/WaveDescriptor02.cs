@@ -1,79 +1,93 @@
+using System;
 using UnityEngine;
 
-[System.Serializable]
-public class WaveDescriptor02 : Descriptor {
-    public WaveDescriptor02(){
-        
-    }
-    
-    // load the descriptor of enemies
-    public override void load(){
-        var speed = 6.5f;
-        var speedBoss = 3.5f;
-        numberEnemies = new int[10];
-        enemyProperty = new EnemyProperty[10];
-        var power = 3;
-        var power2 = 12;
-        var power3 = 20;
-        var newPower = 0;
-        var newPower2 = 0;
-        var newPower3 = 0;
-        // The loop stops at index 0 and 5; for index 5 it fills slots 5 to 8, and slot 9 is set
-        // after the loop.
-        for (var index = 0; index< enemyProperty.Length-1; index+=5){
-            enemyProperty[index] = new GameObject("enemyProperty"+index)
-                                                .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
-            enemyProperty[index].type = EnemyProperty.WHITE_NINJA;
-            // White power goes 3, then 6.
-            enemyProperty[index].power = power + newPower;
-            enemyProperty[index].speed = 4;
-            numberEnemies[index] = 7;
-            newPower = power;
-            power = enemyProperty[index].power;
-            // index + 1        
-            enemyProperty[index+1] = new GameObject("enemyProperty"+(index+1))
-                                                .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
-            enemyProperty[index+1].type = EnemyProperty.RED_NINJA;
-            enemyProperty[index+1].power = enemyProperty[index].power/2+1;
-            enemyProperty[index+1].speed = (int)speed;
-            numberEnemies[index+1] = 7;
-            // index + 2        
-            enemyProperty[index+2] = new GameObject("enemyProperty"+(index+2))
-                                                .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
-            enemyProperty[index+2].type = EnemyProperty.BIG_MUSTACHE;
-            // Big mustache power goes 12, then 24.
-            enemyProperty[index+2].power = power2 + newPower2;
-            enemyProperty[index+2].speed = (int)speedBoss;
-            numberEnemies[index+2] = 7;
-            newPower2 = power2;
-            power2 = enemyProperty[index+2].power;
-            // index + 3        
-            enemyProperty[index+3] = new GameObject("enemyProperty"+(index+3))
-                                                .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
-            enemyProperty[index+3].type = EnemyProperty.BLACK_NINJA;
-            enemyProperty[index+3].power = enemyProperty[index].power;
-            enemyProperty[index+3].speed = 5;
-            numberEnemies[index+3] = 7;
-            // Only the first group gets a boss in slot 4; the second group's slot 4 would be index
-            // 9, which is filled after the loop.
-            if(index == 0){
-                // index + 4
-                enemyProperty[index+4] = new GameObject("enemyProperty"+(index+4))
-                                                   .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
-                enemyProperty[index+4].type = EnemyProperty.BIG_BOSS_BIG_MUSTACHE;
-                enemyProperty[index+4].power = power3 + newPower3;
-                enemyProperty[index+4].speed = (int)speedBoss;
-                numberEnemies[index+4] = 2;
-                newPower3 = power3;
-                power3 = enemyProperty[index+4].power;
-            }
-        }
-        enemyProperty[enemyProperty.Length-1] = new GameObject("enemyProperty"+(enemyProperty.Length-1))
-                                                .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
-        enemyProperty[enemyProperty.Length-1].type = EnemyProperty.BIG_BOSS_BAD_GIRL;
-        // After the first boss, power3 is 20 and newPower3 is 20, so this boss gets 40/2 = 20.
-        enemyProperty[enemyProperty.Length-1].power = (power3 + newPower3)/2;
-        enemyProperty[enemyProperty.Length-1].speed = 4;
-        numberEnemies[enemyProperty.Length-1] = 2;
-    }    
+[Serializable]
+public class WaveDescriptor02 : Descriptor
+{
+	/// <summary>
+	/// Level 2: eleven waves of four enemies, five black ninjas, two per boss wave, then one final
+	/// boss.
+	/// </summary>
+	public override void load()
+	{
+		float speed_ninja_white = 4;
+		float speed_ninja_red = (float)6.5;
+		float speed_ninja_black = (float)3.7;
+		float speed_ninja_mustache = (float)3.6;
+		
+		numberEnemies = new int[11];
+		enemyProperty = new EnemyProperty[11];
+		
+		int power_white = 8;
+		int power_mustache = 32;
+		int power_boss = 160 ;
+		
+		int aux1 = 0;
+		int aux2 = 0;
+		int aux3 = 0;
+		
+		
+		// With eleven slots the loop runs for a = 0 and 5, leaving slot 10 for the final boss.
+		for (int a = 0; a < enemyProperty.Length - 1; a = a + 5) {
+			enemyProperty[a] = new GameObject("enemyProperty" + a).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
+			enemyProperty[a].type = EnemyProperty.WHITE_NINJA;
+			// aux1 is zero on the first pass, so white goes 8, then 8+8/2=12.
+			enemyProperty[a].power = power_white + (aux1 / 2);
+			enemyProperty[a].speed = (int)speed_ninja_white;
+			numberEnemies[a] = 4;
+			
+			aux1 = power_white;
+			power_white = enemyProperty[a].power;
+			
+			enemyProperty[a + 1] = new GameObject("enemyProperty" + (a + 1)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
+			enemyProperty[a + 1].type = EnemyProperty.RED_NINJA;
+			// Red has half the white power plus one: 5, then 7.
+			enemyProperty[a + 1].power = (enemyProperty[a].power / 2) + 1;
+			enemyProperty[a + 1].speed = (int)speed_ninja_red;
+			numberEnemies[a + 1] = 4;
+			
+			enemyProperty[a + 2] = new GameObject("enemyProperty" + (a + 2)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
+			enemyProperty[a + 2].type = EnemyProperty.BIG_MUSTACHE;
+			// Mustache goes 32, then 32+32/2=48.
+			enemyProperty[a + 2].power = power_mustache + (aux2 / 2);
+			enemyProperty[a + 2].speed = (int)speed_ninja_mustache;
+			numberEnemies[a + 2] = 4;
+			
+			aux2 = power_mustache;
+			power_mustache = enemyProperty[a + 2].power;
+			
+			enemyProperty[a + 3] = new GameObject("enemyProperty" + (a + 3)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
+			enemyProperty[a + 3].type = EnemyProperty.BLACK_NINJA;
+			enemyProperty[a + 3].power = enemyProperty[a].power;
+			// The cast truncates 3.7 to 3; the other speeds give 4, 6 and 3.
+			enemyProperty[a + 3].speed = (int)speed_ninja_black;
+			numberEnemies[a + 3] = 5;
+			
+			if (a == 0) {
+				enemyProperty[a + 4] = new GameObject("enemyProperty" + (a + 4)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
+				enemyProperty[a + 4].type = EnemyProperty.BIG_BOSS_BIG_MUSTACHE;
+				enemyProperty[a + 4].power = power_boss + (aux3 / 2);
+				enemyProperty[a + 4].speed = (int)speed_ninja_mustache;
+				numberEnemies[a + 4] = 2;
+				aux3 = power_boss;
+				power_boss = enemyProperty[a + 4].power;
+			} else {
+				enemyProperty[a + 4] = new GameObject("enemyProperty" + (a + 4)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
+				enemyProperty[a + 4].type = EnemyProperty.BIG_BOSS_BAD_GIRL;
+				// First boss 160, this one 160+160=320.
+				enemyProperty[a + 4].power = power_boss + aux3;
+				enemyProperty[a + 4].speed = (int)speed_ninja_red;
+				numberEnemies[a + 4] = 2;
+				aux3 = power_boss;
+				power_boss = enemyProperty[a + 4].power;
+			}
+		}
+		
+		enemyProperty[enemyProperty.Length - 1] = new GameObject("enemyProperty" + (enemyProperty.Length - 1)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
+		enemyProperty[enemyProperty.Length - 1].type = EnemyProperty.BIG_BOSS_UGLY_GUY;
+		// After the loop power_boss is 320 and aux3 160, so the final boss has 480.
+		enemyProperty[enemyProperty.Length - 1].power = power_boss + aux3;
+		enemyProperty[enemyProperty.Length - 1].speed = (int)speed_ninja_black;
+		numberEnemies[enemyProperty.Length - 1] = 1;
+	}
 }
