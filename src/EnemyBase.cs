@@ -131,6 +131,11 @@ public class EnemyBase : MonoBehaviour
     {
     }
 
+    public virtual IEnumerator reborn(GameObject clone, GameObject particlePrefab, UnityScript.Lang.Array arrayOfEnemies)
+    {
+        yield break;
+    }
+
     public CharacterController  characterController;
     private bool                 onEnemyDieExecuted = false;
 

@@ -115,12 +115,12 @@ public class GameManager : BaseScript
         PlayerPrefs.SetInt("tagJasper", 0);
     }
 
-    public virtual void onAlertDialogOk()
+    public override void onAlertDialogOk()
     {
         exitGame();
     }
 
-    public virtual void onAlertDialogCancel()
+    public override void onAlertDialogCancel()
     {
         resumeGame();
     }

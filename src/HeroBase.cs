@@ -166,6 +166,10 @@ public class HeroBase
 	public virtual void onCreate () {
 	}
 	
+	public virtual IEnumerator attackEnemy () {
+		yield break;
+	}
+	
 	/// <summary>
 	/// Death sequence of about 13.4 seconds: fire falls from y 15, the hero flattens into a
 	/// skeleton, the hero is moved to y 9999, and finally status becomes dead so the manager drops

@@ -44,7 +44,7 @@ public class MenuController : BaseScript {
 	/// Time.timeScale is reset to 1 here because the WaitForSeconds calls below use scaled time and
 	/// would never end if the scale were left at 0.
 	/// </summary>
-	public override IEnumerator Start () {
+	public new IEnumerator Start () {
 		Time.timeScale = 1;
 
 		yield return new WaitForSeconds(1f);

@@ -39,6 +39,32 @@ public class SwipeController : MonoBehaviour {
 	
 	public virtual void onUpdate() {
 	}
+	
+	//hooks for the menus built on this controller
+	public virtual void Awake() {
+	}
+	
+	public virtual void onEndScroll() {
+	}
+	
+	public virtual void loadNextScene() {
+	}
+	
+	public virtual System.Collections.IEnumerator closeMenu() {
+		yield break;
+	}
+	
+	public virtual void onBackClicked() {
+	}
+	
+	public virtual void onGoClicked() {
+	}
+	
+	public virtual void checkGoClick(Vector2 touchPoint) {
+	}
+	
+	public virtual void clickMonitor() {
+	}
 
 	/// <summary>
 	/// Deltas are start minus end, so a positive xDelta means the pointer moved left and a negative
