@@ -795,8 +795,11 @@ public class GameManager : BaseScript
             btnStart.gameObject.SetActive(false);
         }
         gameState = GameState.playing;
-        btnPause.transform.position = btnPlay.transform.position;
-        btnPlay.transform.position = new Vector3(9999, btnPlay.transform.position.y, btnPlay.transform.position.z);
+        if (btnPause.transform.position.x > 9000)
+        {
+            btnPause.transform.position = btnPlay.transform.position;
+            btnPlay.transform.position = new Vector3(9999, btnPlay.transform.position.y, btnPlay.transform.position.z);
+        }
     }
 
     public virtual void pauseGame()
