@@ -40,6 +40,7 @@ namespace UnityEngine
 			foreach (var go in objects.ToArray()) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingAwake.Clear(); pendingStart.Clear(); destroys.Clear();
 			PlayerPrefs.DeleteAll();
+			Random.InitState(0); // a fresh world plays the same way every time
 			Time.Reset();
 			Input.Reset();
 			Screen.width = 1024; Screen.height = 768;
