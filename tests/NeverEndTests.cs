@@ -3,15 +3,6 @@ using Xunit;
 
 public class NeverEndTests
 {
-    static void Click(GameObject go)
-    {
-        var at = Engine.ScreenPointOf(go);
-        Engine.SetMouse(at, true);
-        Engine.Frame();
-        Engine.SetMouse(at, false);
-        Engine.Frame();
-    }
-
     static void HitAll(UnityScript.Lang.Array enemies, int keep)
     {
         for (int i = 0; i + keep < enemies.length; i++)
@@ -21,16 +12,12 @@ public class NeverEndTests
     [Fact]
     public void WavesFollowUntilThreeEnemiesGetThrough()
     {
-        Scenes.RegisterAll();
-        Engine.Reset();
-        PlayerPrefs.SetString("GameType", "tagNeverEnd");
-        Application.LoadLevel("NeverEndScene");
-        Engine.Frame();
+        Play.Load("NeverEndScene", "tagNeverEnd");
         var gm = GameManager.sharedInstance();
         var waves = WaveController.sharedInstance();
         var enemies = gm.enemyManager.getArrayOfEnemies();
         gm.player.transform.position = new Vector3(60, 0, 60);   // far from the path: it kills nobody
-        Click(gm.btnStart);
+        Play.Click(gm.btnStart);
         Assert.Equal(1, waves.waveNumberCount);
         Assert.Equal(1, enemies.length);
 
@@ -57,7 +44,7 @@ public class NeverEndTests
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(2, PlayerPrefs.GetInt("neverEndTotalWave"));
         Assert.Equal(7, PlayerPrefs.GetInt("neverEndDeadCount"));
-        Click(gm.btnReload);
+        Play.Click(gm.btnReload);
         Assert.Equal("NeverEndEndController", Engine.LoadedLevel);
         var end = NeverEndEndController.sharedInstance();
         Assert.Equal("Waves: 2", end.texts[0].text);

@@ -3,27 +3,12 @@ using Xunit;
 
 public class PlayerTests
 {
-    static void Click(GameObject go)
-    {
-        var at = Engine.ScreenPointOf(go);
-        Engine.SetMouse(at, true);
-        Engine.Frame();
-        Engine.SetMouse(at, false);
-        Engine.Frame();
-    }
-
     // Loads a wave-mode scene at the given level and presses start.
     static GameManager Load(string scene, int level)
     {
-        Scenes.RegisterAll();
-        Engine.Reset();
-        GameManager.newGame();
-        PlayerPrefs.SetInt("lastScene", level);
-        PlayerPrefs.SetString("GameType", "tagWaveBased");
-        Application.LoadLevel(scene);
-        Engine.Frame();
+        Play.Load(scene, "tagWaveBased", level);
         var gm = GameManager.sharedInstance();
-        Click(gm.btnStart);
+        Play.Click(gm.btnStart);
         return gm;
     }
 
@@ -64,7 +49,7 @@ public class PlayerTests
         // A new item, tapped once its collider is on, is collected.
         gm.itemsController.createNewItem(ItemsController.TAG_NEW_ITEM_BOMB);
         Engine.RunSeconds(1.2f);
-        Click(GameObject.Find("NewItemBomb(Clone)"));
+        Play.Click(GameObject.Find("NewItemBomb(Clone)"));
         Assert.Equal(1, PlayerPrefs.GetInt(ItemsController.TAG_NEW_ITEM_BOMB));
         Assert.Null(GameObject.Find("NewItemBomb(Clone)"));
 
@@ -83,7 +68,7 @@ public class PlayerTests
         // A tapped ruby is shown, then wins the level.
         UnityEngine.Object.Instantiate(gm.gemPrefab[0], p.transform.position + new Vector3(4, 1, 0), Quaternion.identity);
         Engine.RunSeconds(1.2f);
-        Click(GameObject.Find("Gem"));
+        Play.Click(GameObject.Find("Gem"));
         Assert.Equal(GameManager.GameState.showGem, gm.gameState);
         Engine.RunSeconds(11);
         Assert.Equal(2, PlayerPrefs.GetInt("lastScene"));   // the victory is saved, the end screen pauses
@@ -97,7 +82,7 @@ public class PlayerTests
         Walk(p, waiting + (p.transform.position - waiting).normalized * 1.5f);
         Engine.RunSeconds(1.5f);
         Assert.Equal("1", gm.textKillCount.text);
-        Click(gm.btnStart);
+        Play.Click(gm.btnStart);
         Walk(p, GameObject.Find("CheckPoint01").transform.position);
         Assert.Equal(-20f, Y("CheckPoint03"));
         Walk(p, GameObject.Find("CheckPoint02").transform.position);
@@ -105,7 +90,7 @@ public class PlayerTests
         Assert.Equal(5.5f, Y("CheckPoint04"));
         Assert.Equal(-20f, Y("CheckPoint05"));
         Engine.RunSeconds(2);
-        Click(gm.btnStart);
+        Play.Click(gm.btnStart);
         Walk(p, GameObject.Find("CheckPoint03").transform.position);
         Assert.Equal(-20f, Y("CheckPoint05"));
         Walk(p, GameObject.Find("CheckPoint04").transform.position);

@@ -5,22 +5,14 @@ public class ShopTests
 {
     static void Click(GameObject go)
     {
-        var at = Engine.ScreenPointOf(go);
-        Engine.SetMouse(at, true);
-        Engine.Frame();
-        Engine.SetMouse(at, false);
+        Play.Click(go);
         Engine.RunSeconds(0.5f);
     }
 
     [Fact]
     public void ShopSellsOnlyPaidPurchases()
     {
-        Scenes.RegisterAll();
-        Engine.Reset();
-        PlayerPrefs.SetString("GameType", "tagWaveBased");
-        PlayerPrefs.SetInt("lastScene", 1);
-        Application.LoadLevel("GameScene");
-        Engine.Frame();
+        Play.Load("GameScene", "tagWaveBased", 1);
         var gm = GameManager.sharedInstance();
         var shop = ShoppingController.sharedInstance();
         var confirmation = PurchaseConfirmationPanel.sharedInstance();
