@@ -61,6 +61,8 @@ public class PlayerController : MonoBehaviour
 			return;
 		} else if (tag == GameManager.TAG_EMERALD || tag == GameManager.TAG_RUBY || tag == GameManager.TAG_SEA_WATER
 		           || tag == GameManager.TAG_AMBER || tag == GameManager.TAG_AMETHYST || tag == GameManager.TAG_JASPER) {
+			// Saved as collected: the victory screen counts it, a lost wave level rolls it back.
+			PlayerPrefs.SetInt(tag, 1);
 			StartCoroutine(GameManager.sharedInstance().onGetGem(hit.transform.gameObject));
 		} else if (tag == ItemsController.TAG_NEW_ITEM_BOMB) {
 			GameManager.getItemsController().onGetBomb(hit.transform.gameObject);

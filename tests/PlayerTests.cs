@@ -70,6 +70,7 @@ public class PlayerTests
         Engine.RunSeconds(1.2f);
         Play.Click(GameObject.Find("Gem"));
         Assert.Equal(GameManager.GameState.showGem, gm.gameState);
+        Assert.Equal(1, PlayerPrefs.GetInt(GameManager.TAG_RUBY));
         Engine.RunSeconds(11);
         Assert.Equal(2, PlayerPrefs.GetInt("lastScene"));   // the victory is saved, the end screen pauses
         Assert.Equal(0f, Time.timeScale);
