@@ -40,6 +40,7 @@ public class PlayerTests
         Engine.SetMouse(pad + new Vector3(80, 0, 0), true);
         Engine.RunSeconds(1);
         Assert.Equal(PlayerController.RUNNING, p.status);
+        Assert.Equal("Wushi@Run", p.wushiAnimation.current);
         Assert.True(p.transform.position.x - start.x > 5);
         Assert.True(Mathf.Abs(p.transform.position.z - start.z) < 0.1f);
         Engine.SetMouse(pad, false);

@@ -6,8 +6,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public bool orthographic = true;
-		public float depth;
 
 		public static Camera main {
 			get {

@@ -299,7 +299,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double now, fixedNow, real;
+		internal static double now, fixedNow;
 		internal static bool inFixed;
 		static float frameDelta;
 
@@ -308,20 +308,18 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
 		public static float timeScale { get; set; } = 1;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float realtimeSinceStartup { get { return (float)real; } }
 		public static int frameCount { get; private set; }
 
 		internal static void BeginFrame(float dt)
 		{
 			frameCount++;
-			real += dt;
 			frameDelta = dt * timeScale;
 			now += frameDelta;
 		}
 
 		internal static void Reset()
 		{
-			now = fixedNow = real = 0;
+			now = fixedNow = 0;
 			frameDelta = 0;
 			frameCount = 0;
 			inFixed = false;
@@ -346,16 +344,12 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float defaultValue) { return prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Screen
@@ -366,8 +360,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.Error.WriteLine("[log] " + message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("[warning] " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("[error] " + message); }
 	}
 }

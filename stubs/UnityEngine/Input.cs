@@ -8,7 +8,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -25,11 +24,9 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetButton(string buttonName) { return buttonName == "Fire1" && held; }
 		public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" && down; }
 		public static bool GetButtonUp(string buttonName) { return buttonName == "Fire1" && up; }
 		public static Touch[] touches { get { return new Touch[0]; } }
-		public static int touchCount { get { return 0; } }
 
 		internal static void BeginFrame()
 		{
@@ -52,10 +49,8 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public string name = "";
 		public TextAnchor alignment;
 		public Font font;
-		public int fontSize;
 		public GUIStyleState normal = new GUIStyleState();
 	}
 
@@ -65,7 +60,7 @@ namespace UnityEngine
 
 		public GUIStyle GetStyle(string styleName)
 		{
-			if (!styles.TryGetValue(styleName, out var style)) styles[styleName] = style = new GUIStyle { name = styleName };
+			if (!styles.TryGetValue(styleName, out var style)) styles[styleName] = style = new GUIStyle();
 			return style;
 		}
 	}
@@ -75,9 +70,7 @@ namespace UnityEngine
 	{
 		public static GUISkin skin = new GUISkin();
 
-		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static bool Button(Rect position, string text) { return Button(position, text, null); }
 		// True when the mouse is released inside the rect in this frame.
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{

@@ -32,7 +32,6 @@ namespace UnityEngine
 			set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
 		}
 		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -48,51 +47,36 @@ namespace UnityEngine
 		public string text = "";
 	}
 
-	public class GUITexture : Behaviour
-	{
-		public Texture texture;
-	}
+	public class GUITexture : Behaviour { }
 
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1;
 	}
 
-	// Keeps the name of the clip last played or cross-faded as current.
+	// Plays nothing; keeps the name of the current clip.
 	public class Animation : Behaviour
 	{
-		[NonSerialized] string currentClip;
-
-		public string current { get { return currentClip; } }
-		public bool isPlaying { get { return currentClip != null; } }
-		public bool IsPlaying(string name) { return currentClip == name; }
-		public bool Play(string animation) { currentClip = animation; return true; }
-		public void CrossFade(string animation) { currentClip = animation; }
-		public void CrossFade(string animation, float fadeLength) { currentClip = animation; }
-		public void Stop() { currentClip = null; }
+		public string current; // the clip last played or cross-faded
+		public bool Play(string animation) { current = animation; return true; }
+		public void CrossFade(string animation) { current = animation; }
 	}
 
 	public struct Particle
 	{
 		public Vector3 position;
-		public Vector3 velocity;
 		public float energy;
-		public float size;
 		public Color color;
 	}
 
 	// No simulation: particles stay as set.
 	public class ParticleEmitter : Component
 	{
-		internal bool enabledField = true;
 		public bool emit = true;
 		Particle[] parts = new Particle[0];
 
-		public bool enabled { get { return enabledField; } set { enabledField = value; } }
 		public Particle[] particles { get { return (Particle[])parts.Clone(); } set { parts = (Particle[])value.Clone(); } }
 		public int particleCount { get { return parts.Length; } }
-		public void ClearParticles() { parts = new Particle[0]; }
 	}
 
 	public class AudioSource : Behaviour
@@ -102,7 +86,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Pause() { playing = false; }
-		public void Stop() { playing = false; }
 	}
 
 	public static class RenderSettings

@@ -11,24 +11,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-		public void Invoke(string methodName, float time)
-		{
-			var c = StartCoroutine(InvokeLater(methodName, time));
-			if (c != null) c.invoke = true;
-		}
-		public void CancelInvoke()
-		{
-			foreach (var c in Engine.coroutines) if (ReferenceEquals(c.owner, this) && c.invoke) c.done = true;
-		}
-
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Engine.Message(this, methodName, null, true);
-		}
 	}
 
 	public class YieldInstruction { }
@@ -44,7 +26,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal bool done, invoke;
+		internal bool done;
 		internal int resumeFrame;
 		internal double resumeTime;
 		internal Coroutine waitFor;

@@ -31,11 +31,9 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 		public static void Destroy(Object obj) { Engine.ScheduleDestroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); Engine.Compact(); }
 	}
 
 	// Instantiate: copies a GameObject hierarchy, its components and the fields Unity would serialize,

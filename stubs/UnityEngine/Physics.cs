@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): colliders as axis-aligned boxes and spheres, raycasts, triggers. Not the real engine.
+// Stand-in for Unity's engine (UnityEngine): colliders as axis-aligned boxes, raycasts, triggers. Not the real engine.
 using System;
 using System.Collections.Generic;
 
@@ -9,18 +9,15 @@ namespace UnityEngine
 		public Vector3 origin;
 		public Vector3 direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
-	// Every collider is tested as an axis-aligned box (a sphere as a sphere) in world space.
+	// Every collider is tested as an axis-aligned box in world space.
 	public class Collider : Component
 	{
 		internal bool enabledField = true;
@@ -30,7 +27,6 @@ namespace UnityEngine
 
 		internal virtual Vector3 Center { get { return transform.position; } }
 		internal virtual Vector3 HalfSize { get { return Vector3.zero; } }
-		internal virtual float Radius { get { return -1; } }
 		internal bool Live { get { return enabledField && !destroyed && !go.isPrefab && go.activeInHierarchy; } }
 
 		internal static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
@@ -42,17 +38,6 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 		internal override Vector3 Center { get { return transform.TransformPoint(center); } }
 		internal override Vector3 HalfSize { get { return Abs(Vector3.Scale(size, transform.lossyScale)) * 0.5f; } }
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Vector3 Center { get { return transform.TransformPoint(center); } }
-		internal override float Radius {
-			get { var s = Abs(transform.lossyScale); return radius * Math.Max(s.x, Math.Max(s.y, s.z)); }
-		}
-		internal override Vector3 HalfSize { get { var r = Radius; return new Vector3(r, r, r); } }
 	}
 
 	// A box of radius by height; SimpleMove moves on the ground plane and reports triggers entered.
@@ -94,16 +79,11 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction)
-		{
-			return Raycast(origin, direction, out RaycastHit hit, float.PositiveInfinity);
-		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
 		{
 			return Raycast(origin, direction, out hitInfo, float.PositiveInfinity);
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance); }
 
 		// Nearest hit among enabled colliders on active scene objects (triggers included, as in Unity);
 		// a collider around the origin is not hit.
@@ -116,12 +96,10 @@ namespace UnityEngine
 			foreach (var c in Engine.Components<Collider>()) {
 				if (!c.Live) continue;
 				float t;
-				if (!(c.Radius >= 0 ? RaySphere(origin, d, c.Center, c.Radius, out t) : RayBox(origin, d, c.Center, c.HalfSize, out t))) continue;
+				if (!RayBox(origin, d, c.Center, c.HalfSize, out t)) continue;
 				if (t <= best) {
 					best = t;
 					hitInfo.collider = c;
-					hitInfo.distance = t;
-					hitInfo.point = origin + d * t;
 				}
 			}
 			return hitInfo.collider != null;
@@ -149,30 +127,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		static bool RaySphere(Vector3 o, Vector3 d, Vector3 c, float r, out float t)
-		{
-			var m = o - c;
-			float b = Vector3.Dot(m, d), q = Vector3.Dot(m, m) - r * r;
-			t = 0;
-			if (q <= 0) return false;
-			float disc = b * b - q;
-			if (b > 0 || disc < 0) return false;
-			t = -b - (float)Math.Sqrt(disc);
-			return true;
-		}
-
-		// Box against box, or box against sphere (closest point of the box within the radius).
+		// Box against box.
 		internal static bool Overlap(Collider a, Collider b)
 		{
 			Vector3 ca = a.Center, ha = a.HalfSize, cb = b.Center;
-			if (b.Radius >= 0) {
-				float sum = 0;
-				for (int i = 0; i < 3; i++) {
-					float e = Math.Max(Math.Abs(Axis(cb, i) - Axis(ca, i)) - Axis(ha, i), 0);
-					sum += e * e;
-				}
-				return sum <= b.Radius * b.Radius;
-			}
 			var hb = b.HalfSize;
 			for (int i = 0; i < 3; i++)
 				if (Math.Abs(Axis(ca, i) - Axis(cb, i)) > Axis(ha, i) + Axis(hb, i)) return false;
