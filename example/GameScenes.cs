@@ -375,32 +375,8 @@ public static class GameScenes
 		return go;
 	}
 
-	// Children keep their local place, rotation and scale under their parent (Kit's helpers keep the
-	// world ones, which undoes the HUD's scale and the camera's turn).
-	static GameObject Obj(string name, GameObject parent = null, Vector3 pos = default)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
-		go.transform.localPosition = pos;
-		return go;
-	}
-
-	static T Comp<T>(string name, GameObject parent = null, Vector3 pos = default) where T : Component
-	{
-		return Obj(name, parent, pos).AddComponent<T>();
-	}
-
 	// A HUD point: x and y in screen pixels, depth toward the camera.
 	static Vector3 V(float x, float y, float depth = 0) => new Vector3(x, depth, y);
-
-	static TextMesh Text(string name, GameObject parent, Vector3 pos, string text)
-	{
-		var go = Obj(name, parent, pos);
-		go.AddComponent<MeshRenderer>();
-		var t = go.AddComponent<TextMesh>();
-		t.text = text;
-		return t;
-	}
 
 	// A HUD button: a flat clickable box of size pixels at (x, y) on its parent.
 	static GameObject Button(string name, GameObject parent, float x, float y, float size, float depth = 0)

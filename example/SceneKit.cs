@@ -6,7 +6,7 @@ public static class Kit
 	public static GameObject Obj(string name, GameObject parent = null, Vector3 pos = default)
 	{
 		var go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
+		if (parent != null) go.transform.SetParent(parent.transform, false); // keeps local place, turn and scale
 		go.transform.localPosition = pos;
 		return go;
 	}
