@@ -171,7 +171,6 @@ public static class GameScenes
 		Obj("StartLabel", gm.btnStart, V(0, 0, 1));
 		gm.btnPause = Button("btnPause", hud, 540, 440, 80);
 		gm.btnPlay = Button("btnPlay", hud, 540, 440, 80);
-		gm.btnReload = Button("btnReload", hud, 420, 440, 80);
 		gm.btnOpenShopping = Button("btnOpenShopping", hud, 300, 440, 80);
 		gm.textKillCount = Text("TextKillCount", hud, V(-600, 440), "0");
 		gm.textKillCountBackground = Text("TextKillCountBackground", hud, V(-596, 436, -1), "0");
@@ -194,9 +193,11 @@ public static class GameScenes
 		gm.alertDialog = dialogGo;
 
 		// End screen, slid to local (0, 0, 100) by the end of the game; both messages stay active.
+		// Its reload button closes the level to the mode's end scene, so it comes into view only then.
 		var end = Obj("EndScreen", hud, new Vector3(0, 9999, 100));
 		gm.winMessage = Obj("WinMessage", end, V(0, 60, 1));
 		Obj("LostMessage", end, V(0, -60, 1));
+		gm.btnReload = Button("btnReload", end, 0, -200, 80, 1);
 
 		// Items column at the right edge: bomb, archer, sorceress, sword (ItemsController's order),
 		// each with its upgrade button to the left.

@@ -47,17 +47,18 @@ public static class Host
 		int errors = Engine.Errors.Count;
 		try {
 			switch (a[0]) {
-				case "click": if (Press(a[1], o)) Frame(false); break;
-				case "press": Press(a[1], o); break;
+				case "click": if (Press(Rest(a), o)) Frame(false); break;
+				case "press": Press(Rest(a), o); break;
 				case "move":
 					var step = new Vector3(F(a[1]), F(a[2]), 0) / 5;
 					for (int i = 0; i < 5; i++) { mouse += step; Frame(true); }
 					break;
 				case "release": Frame(false); break;
 				case "wait": Engine.RunSeconds(F(a[1])); break;
+				case "load": Application.LoadLevel(Rest(a)); Frame(false); break;
 				case "pref": Pref(a[1], string.Join(" ", a.Skip(2))); break;
-				case "show": if (a.Length > 1) ShowObject(a[1], o); else Show(o); break;
-				default: o.AppendLine("unknown command: " + a[0] + " (click, press, move, release, wait, pref, show, quit)"); break;
+				case "show": if (a.Length > 1) ShowObject(Rest(a), o); else Show(o); break;
+				default: o.AppendLine("unknown command: " + a[0] + " (click, press, move, release, wait, load, pref, show, quit)"); break;
 			}
 		} catch (Exception e) {
 			o.AppendLine("error: " + (e is IndexOutOfRangeException ? "missing argument" : e.Message));
@@ -67,6 +68,9 @@ public static class Host
 		if (Engine.LoadedLevel != scene) { scene = Engine.LoadedLevel; o.AppendLine("[scene " + scene + "]"); }
 		return o.ToString();
 	}
+
+	// The rest of the line after the command: a name may hold spaces ("Main Camera").
+	static string Rest(string[] a) => a[1] + string.Concat(a.Skip(2).Select(w => " " + w));
 
 	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
@@ -102,6 +106,7 @@ public static class Host
 		}
 		foreach (var url in Engine.OpenedUrls) o.AppendLine("  opened URL " + url);
 		foreach (var s in GoogleGamesBinding.submittedScores) o.AppendLine("  submitted score " + s.score + " to " + s.leaderboardId);
+		if (GoogleGamesBinding.leaderboardsShown > 0) o.AppendLine("  leaderboards shown " + GoogleGamesBinding.leaderboardsShown);
 	}
 
 	static void ShowObject(string name, StringBuilder o)
@@ -109,8 +114,10 @@ public static class Host
 		var go = GameObject.Find(name) ?? Engine.LiveObjects.FirstOrDefault(g => g.name == name);
 		if (go == null) { o.AppendLine("no object " + name); return; }
 		var t = go.transform;
+		var audio = go.GetComponent<AudioSource>();
 		o.AppendLine(go.name + ": active " + go.activeInHierarchy + "  position " + t.position + "  scale " + t.localScale
-			+ "  tag " + go.tag + (TextOf(go) != null ? "  text \"" + TextOf(go) + "\"" : ""));
+			+ "  tag " + go.tag + (TextOf(go) != null ? "  text \"" + TextOf(go) + "\"" : "")
+			+ (audio != null ? "  audio " + (audio.isPlaying ? "playing" : "not playing") : ""));
 	}
 
 	static string NameOf(GameObject go)

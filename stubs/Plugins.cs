@@ -27,10 +27,12 @@ public class LightningBolt : MonoBehaviour
     public Transform target;
 }
 
-/// <summary>Leaderboard service: submitted scores are recorded in order; no leaderboard is shown.</summary>
+/// <summary>Leaderboard service: submitted scores are recorded in order and requests to show the
+/// leaderboards are counted; no leaderboard is shown.</summary>
 public static class GoogleGamesBinding
 {
     public static readonly List<(string leaderboardId, long score)> submittedScores = new List<(string, long)>();
+    public static int leaderboardsShown;
 
     public static void DoSubmitScoreImmediate(string leaderboardId, long score)
     {
@@ -39,6 +41,7 @@ public static class GoogleGamesBinding
 
     public static void DoShowAllLeaderboards()
     {
+        leaderboardsShown++;
     }
 }
 

@@ -161,7 +161,7 @@ public class GameModeTests
         Play.Click(gm.btnPause);
         Assert.Equal(0f, Time.timeScale);
 
-        // OK leaves to the mode's end scene; reload closes the level.
+        // OK leaves to the mode's end scene.
         Play.Click("OK");
         Assert.Equal("LostScreen", Engine.LoadedLevel);
         foreach (var (scene, type, end) in new[] { ("TimeBasedScene", "tagTimeBased", "TimeBasedEndController"),
@@ -171,9 +171,6 @@ public class GameModeTests
             Play.Click("OK");
             Assert.Equal(end, Engine.LoadedLevel);
         }
-        gm = Begin("GameScene", "tagWaveBased", 2);
-        Play.Click(gm.btnReload);
-        Assert.Equal("LostScreen", Engine.LoadedLevel);
         Assert.Empty(Engine.Errors);
     }
 
