@@ -73,9 +73,11 @@ public class HeroBase
 	private int currentWaypoint = 0;
 	private bool finished = false;
 	private CharacterController characterController;
+	private Vector3 ownScale;
 	
 	public virtual void init (int index) {
 		this.index = index;
+		ownScale = transform.localScale;
 	
 		// Pathfinding components are added at runtime. Modifier priority sets their order:
 		// alternative path 4, funnel 3, smooth 2.
@@ -236,6 +238,8 @@ public class HeroBase
 	
 	public virtual void reset () {
 		iTween.Stop(gameObject);
+		// A hero released again after its death sequence flattened it gets its own scale back.
+		transform.localScale = ownScale;
 		goingToTarget = false;
 		onHeroDieExecuted = false;
 		

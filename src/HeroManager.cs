@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityScript.Lang;
 
 /// <summary>
-/// Pools five archers and five sorceresses at Awake and releases them in order to the spawn point.
+/// Pools five archers and five sorceresses at Awake and releases a free one to the spawn point.
 /// </summary>
 public class HeroManager
 	: MonoBehaviour {
@@ -32,9 +32,6 @@ public class HeroManager
 	public Transform heroSpawnPoint;
 	private int spawnPointIndex = 0;
 	private int maxHeroNumber = 5;
-	
-	private int nextArcherIndex = 0;
-	private int nextSorceressIndex = 0;
 	
 	private int releaseOffsetX = 0;
 	
@@ -98,20 +95,34 @@ public class HeroManager
 	}
 
 	/// <summary>
-	/// Takes the next cached hero without checking bounds. A sixth release of one type runs past
-	/// the five-entry cache.
+	/// The first cached hero that is not released: a dead hero has left the released array
+	/// (updateArchers, updateSorceress), so it can be released again.
+	/// </summary>
+	private GameObject getFreeHero (Array cache, Array released) {
+		for (var i = 0; i < cache.length; i++) {
+			var free = true;
+			for (var j = 0; j < released.length; j++)
+				if (released[j] == cache[i])
+					free = false;
+			if (free)
+				return cache[i] as GameObject;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Takes a cached hero that is not out; the caller keeps the released count under the cap of
+	/// at most five.
 	/// </summary>
 	public virtual void  releaseHero (HeroBase.HeroType heroType, int level){
 		HeroBase heroBase = null;
 	
 		if(heroType == HeroBase.HeroType.archer) {
-			heroBase = (HeroArcher)(cacheOfArchers[nextArcherIndex] as GameObject).GetComponent(typeof(HeroArcher));
+			heroBase = (HeroArcher)getFreeHero(cacheOfArchers, arrayOfArchers).GetComponent(typeof(HeroArcher));
 			heroBase.setLevel(level);
-			nextArcherIndex ++;
 		} else if(heroType == HeroBase.HeroType.sorceress) {
-			heroBase = (HeroSorceress)(cacheOfSorceress[nextSorceressIndex] as GameObject).GetComponent(typeof(HeroSorceress));
+			heroBase = (HeroSorceress)getFreeHero(cacheOfSorceress, arrayOfSorceress).GetComponent(typeof(HeroSorceress));
 			heroBase.setLevel(level);
-			nextSorceressIndex ++;
 		} 
 		
 		heroBase.reset();

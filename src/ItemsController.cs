@@ -379,12 +379,13 @@ public class ItemsController : MonoBehaviour
 	public void createBomb()
 	{
 		// Extra bombs are spent before gold and are written back at once so the count survives a
-		// restart.
+		// restart; the button then follows gold and extra bombs again, as after a gold payment.
 		if (extraBombsCount > 0)
 		{
 			extraBombsCount--;
 			PlayerPrefs.SetInt(EXTRA_BOMBS, extraBombsCount);
 			refreshExtraBombsLabel();
+			checkGoldForItems();
 		}
 		else if (GameManager.sharedInstance().getGoldCount() >= bombPrice)
 		{	

@@ -111,7 +111,7 @@ public class CombatTests
     [Fact]
     public void ArcherWalksAndShootsAndTheUglyGuyBurnsIt()
     {
-        var gm = Start("GameScene", "tagWaveBased", 1, ("goldCollected", 1000), ("tagNewItemArcher", 1));
+        var gm = Start("GameScene", "tagWaveBased", 1, ("goldCollected", 1000), ("tagNewItemArcher", 1), ("maxArcherNumber", 5));
         var label = gm.itemsController.itemList[1].txtItemCount;
         Play.Click(gm.itemsController.itemList[1].gameObject);
         var archer = Hero(gm.heroManager.getArrayOfArchers(), 0);
@@ -131,15 +131,38 @@ public class CombatTests
         Engine.RunSeconds(2.5f);
         Assert.True(Exists("Fire(Clone)"));
         Assert.True(Exists("Skeleton(Clone)"));
-        Assert.Equal("1/3", label.text);
+        Assert.Equal("1/5", label.text);
         Engine.RunSeconds(11);
         Assert.Equal(9999f, archer.transform.position.y);
         Assert.Equal(HeroBase.HeroStatus.dead, archer.status);
         Assert.Equal(0, gm.heroManager.getArrayOfArchers().length);
-        Assert.Equal("0/3", label.text);
+        Assert.Equal("0/5", label.text);
+
+        // Five more archers, the sixth release of the pool of five: the burnt one is free again
+        // and comes back at its own scale.
+        for (int i = 0; i < 5; i++) Play.Click(gm.itemsController.itemList[1].gameObject);
+        Assert.Equal("5/5", label.text);
+        Assert.Contains(archer.gameObject, gm.heroManager.getArrayOfArchers().Cast<GameObject>());
+        Assert.Equal(Vector3.one, archer.transform.localScale);
         // Known script issue: hit mid-attack, the archer runs two attacks that share enemyAttacked,
         // and the second throws in HeroArcher.attackEnemy. Nothing else may fail.
         Assert.All(Engine.Errors, e => Assert.Contains("HeroArcher.attackEnemy", e.StackTrace));
+    }
+
+    [Fact]
+    public void ExtraBombsGoFirstAndTheLastOneWithoutGoldLocksTheBomb()
+    {
+        var gm = Start("GameScene", "tagWaveBased", 1, (ItemsController.EXTRA_BOMBS, 2));
+        var ic = gm.itemsController;
+        Play.Click(ic.itemList[0].gameObject);
+        Assert.Equal("1", ic.extraBombsLable.text);
+        Assert.True(ic.itemList[0].gameObject.activeSelf);
+        Play.Click(ic.itemList[0].gameObject);
+        Assert.Equal(0, PlayerPrefs.GetInt(ItemsController.EXTRA_BOMBS));
+        Assert.False(ic.extraBombsLable.gameObject.activeSelf);
+        Assert.False(ic.itemList[0].gameObject.activeSelf);
+        Assert.Equal("000000", gm.textCoinCount.text);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
