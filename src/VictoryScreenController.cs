@@ -44,10 +44,12 @@ public class VictoryScreenController : BaseScript {
     
     /// <summary>
     /// Each collected item adds 10 points and moves its icon to y = -3.9. The amethyst and jasper
-    /// branches move the amber icon, so their own icons never move.
+    /// branches move the amber icon, so their own icons never move. The bonus is counted afresh
+    /// on each victory screen.
     /// </summary>
     public override void checkRetriavedItems()
     {
+        VictoryScreenController.itemBonus = 0;
         if (UnityEngine.PlayerPrefs.GetInt(GameManager.TAG_RUBY) == 1)
         {
             float height = -3.9f;

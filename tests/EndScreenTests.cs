@@ -47,8 +47,9 @@ public class EndScreenTests
         Assert.Equal(new[] { ("YOUR_LEADERBOARD_ID", 85L) }, GoogleGamesBinding.submittedScores);
         GoLoads("GameScene");
 
-        // Level 3 won: the next stop is the mode selection.
-        Open("VictoryScreen", "tagWaveBased", ("lastScene", 4));
+        // Level 3 won with no gem: the bonus is the screen's own, none; the next stop is the mode selection.
+        Open("VictoryScreen", "tagWaveBased", ("lastScene", 4), ("enemyKilled", 5));
+        Assert.Equal(new[] { ("YOUR_LEADERBOARD_ID", 50L) }, GoogleGamesBinding.submittedScores);
         GoLoads("SelectGameType");
     }
 
