@@ -35,8 +35,7 @@ public static class Host
 	// Loads the first scene and runs one frame, as the player starting the game.
 	public static string Start()
 	{
-		Application.LoadLevel("MainMenu");
-		return Run("wait 0.02");
+		return Run("load MainMenu");
 	}
 
 	public static string Run(string commandLine)
