@@ -745,6 +745,7 @@ public class GameManager : BaseScript
 
     public virtual System.Collections.IEnumerator resumeGameTutorial()
     {
+        if (isGameLost() || gameState == GameState.winGame) yield break;
         FightMusicController.sharedInstance().resumeMusic();
         TutorialController.sharedInstance().zoomOutPage();
         Time.timeScale = 1;
@@ -776,6 +777,7 @@ public class GameManager : BaseScript
 
     public virtual void resumeGame()
     {
+        if (isGameLost() || gameState == GameState.winGame) return;
         FightMusicController.sharedInstance().resumeMusic();
         Time.timeScale = 1;
         // On the first resume the start button and its children are switched off; later resumes
@@ -815,7 +817,8 @@ public class GameManager : BaseScript
             // timeScale 0 stops timed waits, so coroutines waiting on WaitForSeconds stall until
             // resume.
             Time.timeScale = 0;
-            gameState = GameState.paused;
+            // A lost or won game keeps its state, so isGameLost holds and play cannot resume it.
+            if (!isGameLost() && gameState != GameState.winGame) gameState = GameState.paused;
             btnPlay.transform.position = btnPause.transform.position;
             btnPause.transform.position = new Vector3(9999, btnPause.transform.position.y, btnPause.transform.position.z);
         }

@@ -64,6 +64,9 @@ public class GameModeTests
         Assert.Same(gm.chancesMaterial[2], Chances(gm));
         Assert.Equal(0f, EndScreenY());
         Assert.Equal(0f, Time.timeScale);
+        Play.Click(gm.btnPlay);   // a lost game stays lost
+        Assert.True(gm.isGameLost());
+        Assert.Equal(0f, Time.timeScale);
         Assert.Equal(7, PlayerPrefs.GetInt("enemyKilled"));
         Assert.Equal(0, PlayerPrefs.GetInt(GameManager.TAG_RUBY));   // gem backup restored
         Assert.Equal(3, PlayerPrefs.GetInt("lastScene"));
