@@ -248,12 +248,12 @@ public class GameManager : BaseScript
     }
 
     /// <summary>
-    /// Saves earned gold always. Victory advances lastScene by one; a wave-level loss keeps the
-    /// kill count but restores the gem backup.
+    /// Saves earned gold for wave levels, the only mode that starts from it. Victory advances
+    /// lastScene by one; a wave-level loss keeps the kill count but restores the gem backup.
     /// </summary>
     public virtual void updateGameData()
     {
-        PlayerPrefs.SetInt("goldCollected", goldCount);
+        if (gameType.ToString() == "tagWaveBased") PlayerPrefs.SetInt("goldCollected", goldCount);
         if (victory)
         {
             PlayerPrefs.SetInt("lastScene", PlayerPrefs.GetInt("lastScene") + 1);
@@ -320,11 +320,11 @@ public class GameManager : BaseScript
     public virtual void exitGame()
     {
         screenControllerCamera.gameObject.SetActive(false);
-        PlayerPrefs.SetInt("goldCollected", goldCount);
         loadingCamera.enabled = true;
         loadingTexture.enabled = true;
         if (gameType.ToString() == "tagWaveBased")
         {
+            PlayerPrefs.SetInt("goldCollected", goldCount);
             PlayerPrefs.SetInt("enemyKilled", enemyDeadCount);
             retoreBackup();
             Application.LoadLevel("LostScreen");

@@ -170,9 +170,11 @@ public class GameModeTests
         foreach (var (scene, type, end) in new[] { ("TimeBasedScene", "tagTimeBased", "TimeBasedEndController"),
             ("NeverEndScene", "tagNeverEnd", "NeverEndEndController") }) {
             gm = Begin(scene, type);
+            PlayerPrefs.SetInt("goldCollected", 500);
             Play.Click(gm.btnPause);
             Play.Click("OK");
             Assert.Equal(end, Engine.LoadedLevel);
+            Assert.Equal(500, PlayerPrefs.GetInt("goldCollected"));   // the wave levels' gold stays
         }
         Assert.Empty(Engine.Errors);
     }

@@ -17,6 +17,7 @@ public class NeverEndTests
         var waves = WaveController.sharedInstance();
         var enemies = gm.enemyManager.getArrayOfEnemies();
         gm.player.transform.position = new Vector3(60, 0, 60);   // far from the path: it kills nobody
+        PlayerPrefs.SetInt("goldCollected", 500);   // the wave levels' gold
         Play.Click(gm.btnStart);
         Assert.Equal(1, waves.waveNumberCount);
         Assert.Equal(1, enemies.length);
@@ -44,6 +45,7 @@ public class NeverEndTests
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(2, PlayerPrefs.GetInt("neverEndTotalWave"));
         Assert.Equal(7, PlayerPrefs.GetInt("neverEndDeadCount"));
+        Assert.Equal(500, PlayerPrefs.GetInt("goldCollected"));
         Play.Click(gm.btnReload);
         Assert.Equal("NeverEndEndController", Engine.LoadedLevel);
         var end = NeverEndEndController.sharedInstance();
