@@ -47,7 +47,7 @@ public class ComboController : MonoBehaviour
 				this.hitCount = 0;
 				this.hitIndex++;
 				if (this.hitIndex > this.hitEffect.Length)
-					this.hitIndex = this.hitEffect.Length - 1;
+					this.hitIndex = this.hitEffect.Length;
 				
 				//increase range of damage sword of the player
 				this.trailController.increaseRange(this.hitIndex);

@@ -266,6 +266,12 @@ public class CombatTests
     public void HitsWaitOutTheHitWindowAndBossBadGirlsLiveTwice()
     {
         var gm = Start("GameScene", "tagWaveBased", 2);
+        // Quick combo hits climb to the top step and stay there.
+        var combo = gm.comboController;
+        for (int i = 1; i <= 6; i++) {
+            combo.hit(Vector3.one);
+            Assert.Equal(Mathf.Min(i, combo.hitEffect.Length), combo.hitIndex);
+        }
         // Two hits at once on a ninja of power 8: the second waits until the first one's 0.25 s are over.
         var ninja = Enemy(0);
         ninja.addHit(1);
