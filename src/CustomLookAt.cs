@@ -16,9 +16,9 @@ public class CustomLookAt : UnityEngine.MonoBehaviour {
             UnityEngine.Vector3 position = this.target.position;
             // Eases the look point toward the target at speed * deltaTime per step.
             this.lookAtTarget = UnityEngine.Vector3.Lerp(currentTarget, position, time * this.speed);
-            // x and z get quaternion components, not positions, so only y follows the target.
-            this.lookAtTarget.x = (float) ((UnityEngine.Component) this).transform.rotation.x;
-            this.lookAtTarget.z = (float) ((UnityEngine.Component) this).transform.rotation.z;
+            // x and z take the target's own, so the object faces it at once and only the height eases.
+            this.lookAtTarget.x = position.x;
+            this.lookAtTarget.z = position.z;
             ((UnityEngine.Component) this).transform.LookAt(this.lookAtTarget);
             return;
         }

@@ -46,11 +46,11 @@ public class ViewTests
     {
         Game();
         var look = Make(new Vector3(0, 0, -8), typeof(CustomLookAt)).GetComponent<CustomLookAt>();
-        look.target = Make(new Vector3(0, 6, 0)).transform;
+        look.target = Make(new Vector3(6, 6, 0)).transform;
         look.speed = 2;
         float Off() => Vector3.Angle(look.transform.forward, look.target.position - look.transform.position);
         Engine.RunSeconds(0.12f);
-        Assert.InRange(Off(), 20, 35);   // eased, not snapped (37 degrees at first)
+        Assert.InRange(Off(), 20, 35);   // eased, not snapped (31 degrees at first)
         Engine.RunSeconds(3);
         Assert.True(Off() < 3);
     }
