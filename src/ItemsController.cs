@@ -93,8 +93,8 @@ public class ItemsController : MonoBehaviour
 		}
 		
 		// Levels must be reread after the keys above change, before the gold check uses them.
-		checkGoldForItems();
 		checkItemsLevel();
+		checkGoldForItems();
 		refreshExtraBombsLabel();
 	}
 	
@@ -391,7 +391,8 @@ public class ItemsController : MonoBehaviour
 		{	
 			GameManager.sharedInstance().updateCoinCount(-bombPrice);
 		}
-		// The bomb is spawned even if neither an extra bomb nor enough gold was available.
+		// With neither an extra bomb nor enough gold no bomb is dropped.
+		else return;
 		Vector3 VectorSpawnBomb=GameManager.sharedInstance().player.transform.position;
 		// Offset of up to half a unit in x and z so repeated bombs do not stack on one point.
 		VectorSpawnBomb.x+=Random.Range(-0.5f,0.5f);

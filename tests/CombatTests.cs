@@ -162,6 +162,9 @@ public class CombatTests
         Assert.False(ic.extraBombsLable.gameObject.activeSelf);
         Assert.False(ic.itemList[0].gameObject.activeSelf);
         Assert.Equal("000000", gm.textCoinCount.text);
+        int bombs = Engine.LiveObjects.Count(g => g.name == "Bomb(Clone)");
+        ic.createBomb();   // unpaid: no bomb
+        Assert.Equal(bombs, Engine.LiveObjects.Count(g => g.name == "Bomb(Clone)"));
         Assert.Empty(Engine.Errors);
     }
 
