@@ -214,13 +214,13 @@ public class EnemyManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Steps forward before returning and wraps to 0 on reaching Length - 1. With four points and a
-	/// start of 0, calls return 1, 2, 0, 1, ...
+	/// Steps forward before returning and wraps to 0 on reaching Length. With four points and a
+	/// start of 0, calls return 1, 2, 3, 0, 1, ...
 	/// </summary>
 	public int getSpawnPointIndex (GameObject[] spawnPointList)
 	{
 		spawnPointIndex++;
-		if (spawnPointIndex == spawnPointList.Length - 1)
+		if (spawnPointIndex == spawnPointList.Length)
 			spawnPointIndex = 0;
 		return spawnPointIndex;
 	}
@@ -346,7 +346,7 @@ public class EnemyManager : MonoBehaviour
 	/// </summary>
 	public EnemyBase getEnemy ()
 	{
-		for (int i = 1; i < arrayOfEnemies.length; i++)
+		for (int i = 0; i < arrayOfEnemies.length; i++)
 		{	
 			EnemyBase enemy = ((GameObject)arrayOfEnemies[i]).GetComponent<EnemyBase>();
 			if (enemy.status == EnemyBase.EnemyStatus.running)

@@ -42,6 +42,7 @@ public class GameModeTests
             Assert.Equal(first[level - 1, 0], enemies.length);
             Assert.Equal(first[level - 1, 1], Enemy(enemies, 0).getPower());
         }
+        Assert.Same(Enemy(enemies, 0), gm.enemyManager.getEnemy());   // the first running enemy
         PlayerPrefs.SetInt(GameManager.TAG_RUBY, 1);   // as if won during this level
 
         // The next wave comes only once the last enemy is off the field.
@@ -86,6 +87,7 @@ public class GameModeTests
         var enemies = gm.enemyManager.getArrayOfEnemies();
         for (int wave = 1; wave <= 3; wave++) {
             Engine.RunSeconds(0.2f);
+            Assert.NotNull(GameObject.Find("SpawnPoint0" + (wave + 1) + "/Smoke"));   // the spawn points in turn
             Hit(enemies);
             while (enemies.length > 0) Engine.Frame();
             int left = Clock();
@@ -223,7 +225,7 @@ public class GameModeTests
     [Fact]
     public void ABigBossReachingTheTargetLosesAWaveLevelAtOnce()
     {
-        // Level 2: four waves cleared fast, then the big mustache bosses walk through.
+        // Level 2: four waves cleared fast, then a big mustache boss walks through (the other is killed).
         var gm = Begin("GameScene", "tagWaveBased", 2, w => w.enemyCreationInterval = 0);
         var enemies = gm.enemyManager.getArrayOfEnemies();
         while (WaveController.sharedInstance().waveNumberCount < 5) {
@@ -231,11 +233,12 @@ public class GameModeTests
             Engine.RunSeconds(0.1f);
         }
         Assert.True(Enemy(enemies, 0).isBigBoss);
+        Enemy(enemies, 1).addHit(160);
         Engine.RunSeconds(25);
         Assert.Same(gm.chancesMaterial[2], Chances(gm));
         Assert.Equal(0f, EndScreenY());
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal(17, PlayerPrefs.GetInt("enemyKilled"));
+        Assert.Equal(18, PlayerPrefs.GetInt("enemyKilled"));
         Assert.Empty(Engine.Errors);
     }
 
