@@ -47,6 +47,8 @@ public class TimeBasedController : MonoBehaviour {
         waveSizeCount=0;
         startTime=-100; waveStartTime=-100;
         createWave=true;
+        gameFinished=false; startGameTime=-100; remainingTime=2;
+        enemyDeadCount=0; enemyLostCount=0;
     }
     
     // clock function that adjust to control levels based on time

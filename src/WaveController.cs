@@ -97,7 +97,11 @@ public class WaveController : MonoBehaviour {
         bigBossFree = false;
         if (gameType.ToString() == "tagWaveBased") {
             // Level 0 uses the tutorial controller, so waveOfTerrorController is null there.
-            waveOfTerrorController.restart();
+            if(GameManager.sharedInstance().gameLevel==0){
+                tutorialController.restart();
+            }else{
+                waveOfTerrorController.restart();
+            }
         } else if(gameType.ToString() == "tagNeverEnd"){
             neverEndController.restart();
         } else if(gameType.ToString() == "tagTimeBased"){

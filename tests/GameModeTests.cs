@@ -118,6 +118,11 @@ public class GameModeTests
         Assert.True(PlayerPrefs.GetInt("timeBasedTotalTime") > 15);
         Assert.Equal(4 - enemies.length, PlayerPrefs.GetInt("timeBasedLostCount"));
         Assert.Equal(3, PlayerPrefs.GetInt("timeBasedDeadCount"));
+        // A restart starts the clock and its total afresh.
+        WaveController.sharedInstance().restart();
+        WaveController.sharedInstance().onFixedUpdate();
+        Assert.Equal(22, Clock());
+        Assert.Equal("000", gm.textScoreCount.text);
         Play.Click(gm.btnReload);
         Assert.Equal("TimeBasedEndController", Engine.LoadedLevel);
         Assert.Empty(Engine.Errors);

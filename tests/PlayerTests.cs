@@ -101,6 +101,8 @@ public class PlayerTests
         Assert.Equal(EnemyBase.EnemyStatus.running, ((GameObject)gm.enemyManager.getArrayOfEnemies()[0]).GetComponent<EnemyBase>().status);
         Walk(p, GameObject.Find("CheckPoint05").transform.position);
         Assert.True(gm.minimapCamera.gameObject.activeSelf);
+        WaveController.sharedInstance().restart();   // through the tutorial's own controller
+        Assert.Equal(0, WaveController.sharedInstance().waveNumberCount);
         Assert.Empty(Engine.Errors);
     }
 }
