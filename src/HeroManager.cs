@@ -201,9 +201,6 @@ public class HeroManager
 	public virtual void destroyObjects () {
 		GameObject go = null;
 		
-		cacheOfArchers.Clear();
-		cacheOfSorceress.Clear();
-
 		while(cacheOfArchers.length > 0) {
 			go = (GameObject)cacheOfArchers[0];
 			cacheOfArchers.RemoveAt(0);			
@@ -217,6 +214,9 @@ public class HeroManager
 			
 			Destroy(go);
 		}		
+		
+		cacheOfArchers.Clear();
+		cacheOfSorceress.Clear();
 	}
 	
 	#endregion

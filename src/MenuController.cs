@@ -162,11 +162,11 @@ public class MenuController : BaseScript {
 	
 	public override void checkOptionsClick() {
 
-		// On touch platforms every active touch is tested, and the loop stops at the first one
-		// that hits an option.
+		// On touch platforms every touch that began this frame is tested, and the loop stops at the
+		// first one that hits an option.
 		if ((Application.platform == RuntimePlatform.Android) || (Application.platform == RuntimePlatform.IPhonePlayer)) {
 			foreach (Touch touch in Input.touches) {
-				if (touchAt(touch.position)) {
+				if (touch.phase == TouchPhase.Began && touchAt(touch.position)) {
 					return;
 				}
 			}
