@@ -17,8 +17,8 @@ public class AutoScreenPosition : UnityEngine.MonoBehaviour {
         // about 2.37.
         float scale = aspectRatio / AutoScreenPosition.SCREEN_REFERENCE;
         UnityEngine.Vector3 localPosition;
-        localPosition = new UnityEngine.Vector3(((UnityEngine.Component) this).transform.localPosition.x * scale, ((UnityEngine.Component) this).transform.localPosition.y, ((UnityEngine.Component) this).transform.localPosition.z);
-        ((UnityEngine.Component) this).transform.localPosition = localPosition;
+        localPosition = new UnityEngine.Vector3(this.transform.localPosition.x * scale, this.transform.localPosition.y, this.transform.localPosition.z);
+        this.transform.localPosition = localPosition;
         return;
     }
     

@@ -25,7 +25,7 @@ public class BombController : UnityEngine.MonoBehaviour {
     
     public virtual void distanceFromEnemy()
     {
-        float playerDistance = UnityEngine.Vector3.Distance(this.player.transform.position, ((UnityEngine.Component) this).transform.position);
+        float playerDistance = UnityEngine.Vector3.Distance(this.player.transform.position, this.transform.position);
         int range = this.maximalRange;
         System.Collections.IEnumerator enemies = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(GameManager.sharedInstance().enemyManager.getArrayOfEnemies());
         while (enemies.MoveNext())
@@ -34,7 +34,7 @@ public class BombController : UnityEngine.MonoBehaviour {
             EnemyBase enemy = (EnemyBase) enemyObject.GetComponent(typeof(EnemyBase));
             if (enemy.status == EnemyBase.EnemyStatus.running)
             {
-                this.fightDistance = UnityEngine.Vector3.Distance(enemyObject.transform.position, ((UnityEngine.Component) this).transform.position);
+                this.fightDistance = UnityEngine.Vector3.Distance(enemyObject.transform.position, this.transform.position);
                 // The bomb only triggers if the player is at least maximalRange away.
                 if (this.fightDistance < range && playerDistance >= this.maximalRange)
                 {
@@ -50,7 +50,7 @@ public class BombController : UnityEngine.MonoBehaviour {
         }
         if (this.enemyArray.length > 0)
         {
-            UnityEngine.Object.Instantiate(this.explosionPrefab, ((UnityEngine.Component) this).transform.position, ((UnityEngine.Component) this).transform.rotation);
+            UnityEngine.Object.Instantiate(this.explosionPrefab, this.transform.position, this.transform.rotation);
             int remainingPower = this.power;
             System.Collections.IEnumerator hitEnemies = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.enemyArray);
             while (hitEnemies.MoveNext())
@@ -74,7 +74,7 @@ public class BombController : UnityEngine.MonoBehaviour {
             }
             // The bomb is destroyed only if it hit something; otherwise it keeps checking.
             this.enemyArray.Clear();
-            UnityEngine.Object.Destroy(((UnityEngine.Component) this).gameObject);
+            UnityEngine.Object.Destroy(this.gameObject);
         }
     }
     

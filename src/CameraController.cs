@@ -20,14 +20,14 @@ public class CameraController : UnityEngine.MonoBehaviour {
         {
             // Lerp by deltaTime * dampSpeed eases the camera toward the target instead of snapping
             // to it.
-            targetPosition = this.target.position + new UnityEngine.Vector3((float) -2, this.relativeHeight, this.zDistance);
-            ((UnityEngine.Component) this).transform.position = UnityEngine.Vector3.Lerp(((UnityEngine.Component) this).transform.position, targetPosition, UnityEngine.Time.deltaTime * this.dampSpeed);
-            ((UnityEngine.Component) this).transform.LookAt(this.target);
+            targetPosition = this.target.position + new UnityEngine.Vector3(-2, this.relativeHeight, this.zDistance);
+            this.transform.position = UnityEngine.Vector3.Lerp(this.transform.position, targetPosition, UnityEngine.Time.deltaTime * this.dampSpeed);
+            this.transform.LookAt(this.target);
             return;
         }
-        targetPosition = this.target.position + new UnityEngine.Vector3((float) 0, this.relativeHeight, -this.zDistance);
-        ((UnityEngine.Component) this).transform.position = UnityEngine.Vector3.Lerp(((UnityEngine.Component) this).transform.position, targetPosition, UnityEngine.Time.deltaTime * this.dampSpeed);
-        ((UnityEngine.Component) this).transform.LookAt(this.target);
+        targetPosition = this.target.position + new UnityEngine.Vector3(0, this.relativeHeight, -this.zDistance);
+        this.transform.position = UnityEngine.Vector3.Lerp(this.transform.position, targetPosition, UnityEngine.Time.deltaTime * this.dampSpeed);
+        this.transform.LookAt(this.target);
         return;
     }
     

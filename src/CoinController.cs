@@ -12,12 +12,12 @@ public class CoinController : UnityEngine.MonoBehaviour {
     }
     public virtual void FixedUpdate()
     {
-        ((UnityEngine.Component) this).transform.Rotate(1 * this.rotateSpeedX, 1 * this.rotateSpeedY, 1 * this.rotateSpeedZ);
+        this.transform.Rotate(1 * this.rotateSpeedX, 1 * this.rotateSpeedY, 1 * this.rotateSpeedZ);
         // The coin rises 0.06 per physics step until it is 1.5 above spawnPoint, while spinning
         // the whole time.
-        if (((UnityEngine.Component) this).transform.position.y < this.spawnPoint.y + 1.5f)
+        if (this.transform.position.y < this.spawnPoint.y + 1.5f)
         {
-            ((UnityEngine.Component) this).transform.position = ((UnityEngine.Component) this).transform.position + new UnityEngine.Vector3((float) 0, 0.06f, (float) 0);
+            this.transform.position = this.transform.position + new UnityEngine.Vector3(0, 0.06f, 0);
             return;
         }
         return;

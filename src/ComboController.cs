@@ -36,7 +36,7 @@ public class ComboController : MonoBehaviour
 	{
 		// Elapsed time rounds up to whole seconds. With maxTimeBetweenHits 10, a gap of 9.2s reads
 		// as 10 and is not counted.
-		int now = (int)Mathf.CeilToInt(Time.time - startTime);
+		int now = Mathf.CeilToInt(Time.time - startTime);
 		// A zero position is treated as no hit and leaves the combo untouched.
 		if (now < this.maxTimeBetweenHits && position != Vector3.zero) {
 			this.startTime = Time.time;
@@ -68,7 +68,7 @@ public class ComboController : MonoBehaviour
 	
 	public virtual void FixedUpdate ()
 	{
-		int now = (int)Mathf.CeilToInt(Time.time - startTime);
+		int now = Mathf.CeilToInt(Time.time - startTime);
 		// The combo resets only once the rounded gap exceeds maxTimeBetweenHits. A gap of exactly
 		// 10 neither counts as a hit nor resets.
 		if (this.maxTimeBetweenHits < now) {
@@ -82,7 +82,7 @@ public class ComboController : MonoBehaviour
 		}
 		
 		//if the activeStatus == running it wont active the trails
-		if ((GameManager.sharedInstance().player as PlayerController).status == PlayerController.RUNNING) {
+		if (GameManager.sharedInstance().player.status == PlayerController.RUNNING) {
 			//desable all the trails
 			this.trailController.desableTrails();
 		} else {

@@ -9,7 +9,7 @@ public class CreditsController : MonoBehaviour
 	public virtual void onBtnBackClicked ()
 	{
 		// The click sound object is destroyed after two seconds.
-		UnityEngine.Object.Destroy(((GameObject)Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity) as GameObject), 2);
+		UnityEngine.Object.Destroy(Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity), 2);
 		Application.LoadLevel("MainMenu");
 	}
 	

@@ -19,7 +19,7 @@ public class CustomLookAt : UnityEngine.MonoBehaviour {
             // x and z take the target's own, so the object faces it at once and only the height eases.
             this.lookAtTarget.x = position.x;
             this.lookAtTarget.z = position.z;
-            ((UnityEngine.Component) this).transform.LookAt(this.lookAtTarget);
+            this.transform.LookAt(this.lookAtTarget);
             return;
         }
         return;

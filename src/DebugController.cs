@@ -23,10 +23,10 @@ public class DebugController : UnityEngine.MonoBehaviour {
     {
         // When the buffer is full every line moves up by one and the oldest is dropped. An empty
         // log array makes the index -1 and the write fails.
-        if (DebugController.instance.logIndex >= ((System.Array) DebugController.instance.log).Length)
+        if (DebugController.instance.logIndex >= DebugController.instance.log.Length)
         {
-            DebugController.instance.logIndex = ((System.Array) DebugController.instance.log).Length - 1;
-            for (int i = 1; i < ((System.Array) DebugController.instance.log).Length; i++)
+            DebugController.instance.logIndex = DebugController.instance.log.Length - 1;
+            for (int i = 1; i < DebugController.instance.log.Length; i++)
             {
                 DebugController.instance.log[i - 1] = DebugController.instance.log[i];
             }
@@ -35,7 +35,7 @@ public class DebugController : UnityEngine.MonoBehaviour {
         DebugController.instance.logIndex = DebugController.instance.logIndex + 1;
         DebugController.instance.debugText.text = string.Empty;
         // Rebuilds the whole text each call, including unused empty slots.
-        for (int j = 0; j < ((System.Array) DebugController.instance.log).Length; j++)
+        for (int j = 0; j < DebugController.instance.log.Length; j++)
         {
             DebugController.instance.debugText.text = DebugController.instance.debugText.text + (DebugController.instance.log[j] + "\n");
         }

@@ -296,7 +296,7 @@ public class EnemyBase : MonoBehaviour
 
             // Picks a random sound. This throws if dyingSound is empty.
             int index = UnityEngine.Random.Range(0, 1000000) % this.dyingSound.Length;
-            Destroy(Instantiate(dyingSound[index], this.gameObject.transform.position, this.gameObject.transform.rotation) as GameObject, 2);
+            Destroy(Instantiate(dyingSound[index], this.gameObject.transform.position, this.gameObject.transform.rotation), 2);
 
             this.power -= damage;
             this.gameObject.animation.Play(animationList[1]);

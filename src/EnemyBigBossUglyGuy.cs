@@ -67,7 +67,7 @@ public class EnemyBigBossUglyGuy : EnemyBase
         HeroBase obj        = null;
         foreach (GameObject archer in GameManager.sharedInstance().heroManager.getArrayOfArchers())
         {
-            hero = archer as GameObject;
+            hero = archer;
             obj = hero.GetComponent(typeof(HeroBase)) as HeroBase;
             if (obj.status == HeroBase.HeroStatus.idle)
             {
@@ -83,7 +83,7 @@ public class EnemyBigBossUglyGuy : EnemyBase
         
         foreach (GameObject sorceress in GameManager.sharedInstance().heroManager.getArrayOfSorceress())
         {
-            hero = sorceress as GameObject;
+            hero = sorceress;
             obj = hero.GetComponent(typeof(HeroBase)) as HeroBase;
             if (obj.status == HeroBase.HeroStatus.idle)
             {

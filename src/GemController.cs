@@ -18,7 +18,7 @@ public class GemController : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		// The collider is enabled only after the grow-in finishes, so the gem cannot be collected
 		// while still scaling from its initial size.
-		BoxCollider boxCollider = GameObject.Find("Gem").GetComponent<BoxCollider>() as BoxCollider;
+		BoxCollider boxCollider = GameObject.Find("Gem").GetComponent<BoxCollider>();
 		boxCollider.enabled = true;
 	}
 	
@@ -28,7 +28,7 @@ public class GemController : MonoBehaviour {
 	/// </summary>
 	public virtual IEnumerator  startDestroyTimer (){
 		yield return new WaitForSeconds(7);	
-		BoxCollider boxCollider = GameObject.Find("Gem").GetComponent<BoxCollider>() as BoxCollider;
+		BoxCollider boxCollider = GameObject.Find("Gem").GetComponent<BoxCollider>();
 		boxCollider.enabled = false;
 		yield return new WaitForSeconds(2);
 	

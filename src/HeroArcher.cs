@@ -37,7 +37,7 @@ public class HeroArcher
 			gameObject.animation.CrossFade(animationList[2]);
 			yield return new WaitForSeconds(1);
 
-			Destroy((GameObject)Instantiate(attackSoundPrefab, 
+			Destroy(Instantiate(attackSoundPrefab, 
 			                                transform.position, 
 			                                transform.rotation), 2);
 

@@ -352,7 +352,7 @@ public class HeroBase
 					as GameObject;
 				EnemyBase enemyAux = objectAux.GetComponent(typeof(EnemyBase)) as EnemyBase;
 				
-				if((enemyAux as EnemyBase).status == EnemyBase.EnemyStatus.running) {
+				if(enemyAux.status == EnemyBase.EnemyStatus.running) {
 					aux = Vector3.Distance(objectAux.transform.position, transform.position);
 
 					if(aux < distance) {

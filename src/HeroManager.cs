@@ -159,9 +159,9 @@ public class HeroManager
 		
 			// onTarget is turned into idle here, which starts the attack cycle in the subclass on
 			// the next update.
-			if((heroAux as HeroBase).status == HeroBase.HeroStatus.onTarget) {
-				(heroAux as HeroBase).status = HeroBase.HeroStatus.idle;
-			} else if((heroAux as HeroBase).status == HeroBase.HeroStatus.dead) {
+			if(heroAux.status == HeroBase.HeroStatus.onTarget) {
+				heroAux.status = HeroBase.HeroStatus.idle;
+			} else if(heroAux.status == HeroBase.HeroStatus.dead) {
 				arrayOfArchers.RemoveAt(i);
 				
 				// Stepping the index back after RemoveAt keeps the element that moved into this
@@ -179,9 +179,9 @@ public class HeroManager
 			
 			heroAux.onFixedUpdate();
 			
-			if((heroAux as HeroBase).status == HeroBase.HeroStatus.onTarget) {
-				(heroAux as HeroBase).status = HeroBase.HeroStatus.idle;
-			} else if((heroAux as HeroBase).status == HeroBase.HeroStatus.dead) {
+			if(heroAux.status == HeroBase.HeroStatus.onTarget) {
+				heroAux.status = HeroBase.HeroStatus.idle;
+			} else if(heroAux.status == HeroBase.HeroStatus.dead) {
 				// The same removal pattern as for archers: step back after RemoveAt so no element
 				// is skipped.
 				arrayOfSorceress.RemoveAt(i);

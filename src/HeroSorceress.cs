@@ -36,7 +36,7 @@ public class HeroSorceress : HeroBase
 			// Timeline: 0.5 s wind-up, bolt visible 0.4 s, then 1 s pause, about 1.9 s per attack.
 			yield return new WaitForSeconds (0.5f);
 
-			GameObject.Destroy (((GameObject)Instantiate(attackSoundPrefab, transform.position, transform.rotation)) as GameObject,2f);
+			GameObject.Destroy (Instantiate(attackSoundPrefab, transform.position, transform.rotation),2f);
 			
 			lightningBolt.target = enemyAttacked.gameObject.transform;
 			lightningBoltParticleRenderer.enabled = true;

@@ -266,7 +266,7 @@ public class ItemsController : MonoBehaviour
 				// archerLevel from releaseHero.
 				for(i = 0; i < HeroManager.sharedInstance().getArrayOfArchers().length; i++)
 				{
-					(HeroManager.sharedInstance().getArrayOfArchers()[i] as GameObject).GetComponent(typeof(HeroBase)).GetComponent<HeroBase>().setLevel(archerLevel + 1);
+					(HeroManager.sharedInstance().getArrayOfArchers()[i] as GameObject).GetComponent<HeroBase>().setLevel(archerLevel + 1);
 				}
 			}
 			else

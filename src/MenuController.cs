@@ -50,7 +50,7 @@ public class MenuController : BaseScript {
 		yield return new WaitForSeconds(1f);
 
 		iTween.MoveTo(title, new Hash{{"x", -10}, {"y", 3}, {"z", -3}, {"time", 0.3f}});
-		Destroy((GameObject)Instantiate(soundPrefab, transform.position, transform.rotation), 3);
+		Destroy(Instantiate(soundPrefab, transform.position, transform.rotation), 3);
 
 		yield return new WaitForSeconds(0.4f);
 		
@@ -66,7 +66,7 @@ public class MenuController : BaseScript {
 			iTween.MoveTo(continueGameDisabled.gameObject, new Hash{{"x", -10}, {"y", -2}, {"z", -5}, {"time", 0.3f}});
 
 		iTween.MoveTo(moreGames.gameObject, new Hash{{"x", -10}, {"y", -2.3f}, {"z", 5}, {"time", 0.3f}});
-		Destroy((GameObject)Instantiate(soundPrefab, transform.position, transform.rotation), 3);
+		Destroy(Instantiate(soundPrefab, transform.position, transform.rotation), 3);
 
 	}
 
@@ -78,7 +78,7 @@ public class MenuController : BaseScript {
 		if (!soundPlayed) {
 			soundPlayed = true;
 			iTween.MoveTo(title, new Hash{{"x", 20}, {"time", 0.3f}});
-			Destroy((GameObject)Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity), 2);
+			Destroy(Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity), 2);
 
 
 			yield return new WaitForSeconds(0.1f);

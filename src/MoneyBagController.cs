@@ -29,7 +29,7 @@ public class MoneyBagController : MonoBehaviour {
 		yield return new WaitForSeconds(1.5f);
 		iTween.MoveTo(moneyBag, new Hash{{"y", -2}, {"easetype", iTween.EaseType.easeInQuad}, {"time", 0.3f}});
 		yield return new WaitForSeconds(0.3f);
-		Destroy(((GameObject)Instantiate(instance.moneyBagSoundPrefab, position, Quaternion.identity)), 3);
+		Destroy(Instantiate(instance.moneyBagSoundPrefab, position, Quaternion.identity), 3);
 		yield return new WaitForSeconds(0.7f);
 
 		iTween.ScaleTo(moneyBag, new Hash{{"x", 0}, {"y", 0}, {"z", 0}, {"time", 0.25f}});

@@ -190,7 +190,7 @@ public class SelectGameTypeController : SwipeController {
 	public override void onBackClicked(){
 		if(!this.swipeBlocked){
 			// The click sound object is destroyed after 2 seconds.
-			Destroy((GameObject)Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity), 2);
+			Destroy(Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity), 2);
 			backToMainMenu = true;
 			StartCoroutine(closeMenu());
 		}
@@ -198,7 +198,7 @@ public class SelectGameTypeController : SwipeController {
 	
 	public override void onGoClicked(){
 		if(!this.swipeBlocked){
-			Destroy((GameObject)Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity), 2);
+			Destroy(Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity), 2);
 			StartCoroutine(closeMenu());
 			
 			// Saved before the scene loads because closeMenu yields before calling loadNextScene.

@@ -37,9 +37,9 @@ public class VictoryScreenController : BaseScript {
     public override void onAlertDialogCancel()
     {
         int hiddenHeight = 9999;
-        UnityEngine.Vector3 position = ((UnityEngine.Component) this.alertDialog).transform.position;
+        UnityEngine.Vector3 position = this.alertDialog.transform.position;
         position.y = hiddenHeight;
-        ((UnityEngine.Component) this.alertDialog).transform.position = position;
+        this.alertDialog.transform.position = position;
     }
     
     /// <summary>
@@ -118,23 +118,23 @@ public class VictoryScreenController : BaseScript {
         // A score of zero or less is never submitted.
         if (0 < score)
         {
-            GoogleGamesBinding.DoSubmitScoreImmediate("YOUR_LEADERBOARD_ID", (long) score);
+            GoogleGamesBinding.DoSubmitScoreImmediate("YOUR_LEADERBOARD_ID", score);
         }
     }
     
     public override void openMainMenu()
     {
-        ((UnityEngine.Behaviour) this.textureBackground).enabled = false;
-        ((UnityEngine.Behaviour) this.textureBackgroundLoading).enabled = true;
-        ((UnityEngine.Behaviour) this.mainCamera).enabled = false;
+        this.textureBackground.enabled = false;
+        this.textureBackgroundLoading.enabled = true;
+        this.mainCamera.enabled = false;
         UnityEngine.Application.LoadLevel("MainMenu");
     }
     
     public override void openNextLevelScene()
     {
-        ((UnityEngine.Behaviour) this.textureBackground).enabled = false;
-        ((UnityEngine.Behaviour) this.textureBackgroundLoading).enabled = true;
-        ((UnityEngine.Behaviour) this.mainCamera).enabled = false;
+        this.textureBackground.enabled = false;
+        this.textureBackgroundLoading.enabled = true;
+        this.mainCamera.enabled = false;
         // lastScene values up to 3 go on to GameScene; higher values go to the mode selection.
         if (UnityEngine.PlayerPrefs.GetInt("lastScene") <= 3)
         {
@@ -150,16 +150,16 @@ public class VictoryScreenController : BaseScript {
     {
         // Exact float comparison against -2 works only because the shown height is set as exactly
         // -2 below.
-        if (-2 == ((UnityEngine.Component) this.alertDialog).transform.position.y)
+        if (-2 == this.alertDialog.transform.position.y)
         {
             this.alertDialog.btnCancelClicked();
         }
         else
         {
             int shownHeight = -2;
-            UnityEngine.Vector3 position = ((UnityEngine.Component) this.alertDialog).transform.position;
+            UnityEngine.Vector3 position = this.alertDialog.transform.position;
             position.y = shownHeight;
-            ((UnityEngine.Component) this.alertDialog).transform.position = position;
+            this.alertDialog.transform.position = position;
         }
     }
     
@@ -171,7 +171,7 @@ public class VictoryScreenController : BaseScript {
         {
             int index = 0;
             UnityEngine.Touch[] touches = UnityEngine.Input.touches;
-            for (int count = ((System.Array) touches).Length; index < count; index++)
+            for (int count = touches.Length; index < count; index++)
             {
                 if (UnityEngine.TouchPhase.Began == touches[index].phase)
                 {
@@ -180,19 +180,19 @@ public class VictoryScreenController : BaseScript {
                     UnityEngine.RaycastHit hit;
                     if (UnityEngine.Physics.Raycast(ray.origin, ray.direction, out hit))
                     {
-                        if (((UnityEngine.Object) hit.transform).Equals((UnityEngine.Object) this.btnGo.transform))
+                        if (hit.transform.Equals(this.btnGo.transform))
                         {
                             this.openNextLevelScene();
                         }
                         else
                         {
-                            if (((UnityEngine.Object) hit.transform).Equals((UnityEngine.Object) this.btnBack.transform))
+                            if (hit.transform.Equals(this.btnBack.transform))
                             {
                                 this.showOrHideAlertDialog();
                             }
                             else
                             {
-                                if (((UnityEngine.Object) hit.transform).Equals((UnityEngine.Object) this.btnLeaderboard))
+                                if (hit.transform.Equals(this.btnLeaderboard))
                                 {
                                     GoogleGamesBinding.DoShowAllLeaderboards();
                                 }
@@ -215,19 +215,19 @@ public class VictoryScreenController : BaseScript {
             UnityEngine.RaycastHit hit;
             if (UnityEngine.Physics.Raycast(ray.origin, ray.direction, out hit))
             {
-                if (((UnityEngine.Object) hit.transform).Equals((UnityEngine.Object) this.btnGo.transform))
+                if (hit.transform.Equals(this.btnGo.transform))
                 {
                     this.openNextLevelScene();
                 }
                 else
                 {
-                    if (((UnityEngine.Object) hit.transform).Equals((UnityEngine.Object) this.btnBack.transform))
+                    if (hit.transform.Equals(this.btnBack.transform))
                     {
                         this.showOrHideAlertDialog();
                     }
                     else
                     {
-                        if (((UnityEngine.Object) hit.transform).Equals((UnityEngine.Object) this.btnLeaderboard))
+                        if (hit.transform.Equals(this.btnLeaderboard))
                         {
                             GoogleGamesBinding.DoShowAllLeaderboards();
                         }

@@ -11,9 +11,9 @@ public class WaveDescriptor02 : Descriptor
 	public override void load()
 	{
 		float speed_ninja_white = 4;
-		float speed_ninja_red = (float)6.5;
-		float speed_ninja_black = (float)3.7;
-		float speed_ninja_mustache = (float)3.6;
+		float speed_ninja_red = 6.5f;
+		float speed_ninja_black = 3.7f;
+		float speed_ninja_mustache = 3.6f;
 		
 		numberEnemies = new int[11];
 		enemyProperty = new EnemyProperty[11];

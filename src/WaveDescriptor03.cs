@@ -11,8 +11,8 @@ public class WaveDescriptor03 : Descriptor
 	public override void load()
 	{
 		float speed_ninja_white = 4;
-		float speed_ninja_red = (float)6.5;
-		float speed_ninja_mustache = (float)3.5;
+		float speed_ninja_red = 6.5f;
+		float speed_ninja_mustache = 3.5f;
 		
 		numberEnemies = new int[15];
 		enemyProperty = new EnemyProperty[15];

@@ -73,7 +73,7 @@ public class WaveOfTerrorController : MonoBehaviour
 			float enemyCreationInterval = WaveController.sharedInstance().enemyCreationInterval;
 			if (enemyProperty[WaveController.sharedInstance().waveNumberCount].type == EnemyProperty.BLACK_NINJA) {
 				// Black ninjas come out almost all at once.
-				enemyCreationInterval = (float)0.001;
+				enemyCreationInterval = 0.001f;
 			}
 			
 			WaveController.sharedInstance().releaseNextWave(enemyProperty[waveType], numberEnemies[waveType], enemyCreationInterval);
