@@ -315,7 +315,7 @@ public class EnemyManager : MonoBehaviour
 			
 			// In level 0 of the wave-based mode, the first enemy waits at a fixed spot. No enemy
 			// is sent toward the target here.
-			if(GameManager.sharedInstance().gameLevel == 0 && GameManager.sharedInstance().gameType.ToString() == "tagWaveBased")
+			if(GameManager.sharedInstance().gameLevel == 0 && GameManager.sharedInstance().gameType == "tagWaveBased")
 			{
 				if(i == 0)
 				{

@@ -154,7 +154,7 @@ public class GameManager : BaseScript
 
         // For wave levels the backup must be taken before play so gem flags gained during the
         // level are undone on loss.
-        if (gameType.ToString() == "tagWaveBased")
+        if (gameType == "tagWaveBased")
         {
             createBackup();
             // lastScene is the saved wave level index 0 to 3; it picks the lighting, skybox and
@@ -226,12 +226,12 @@ public class GameManager : BaseScript
             goldCount = PlayerPrefs.GetInt("goldCollected");
             updateCoinCount(0);
         }
-        else if (gameType.ToString() == "tagNeverEnd")
+        else if (gameType == "tagNeverEnd")
         {
             goldCount = 0;
             updateCoinCount(0);
         }
-        else if (gameType.ToString() == "tagTimeBased")
+        else if (gameType == "tagTimeBased")
         {
             goldCount = 0;
             updateCoinCount(0);
@@ -253,22 +253,22 @@ public class GameManager : BaseScript
     /// </summary>
     public virtual void updateGameData()
     {
-        if (gameType.ToString() == "tagWaveBased") PlayerPrefs.SetInt("goldCollected", goldCount);
+        if (gameType == "tagWaveBased") PlayerPrefs.SetInt("goldCollected", goldCount);
         if (victory)
         {
             PlayerPrefs.SetInt("lastScene", PlayerPrefs.GetInt("lastScene") + 1);
             PlayerPrefs.SetInt("enemyKilled", enemyDeadCount);
         }
-        else if (gameType.ToString() == "tagWaveBased")
+        else if (gameType == "tagWaveBased")
         {
             PlayerPrefs.SetInt("enemyKilled", enemyDeadCount);
             retoreBackup();
         }
-        else if (gameType.ToString() == "tagNeverEnd")
+        else if (gameType == "tagNeverEnd")
         {
             return;
         }
-        else if (gameType.ToString() == "tagTimeBased")
+        else if (gameType == "tagTimeBased")
         {
         }
     }
@@ -286,11 +286,11 @@ public class GameManager : BaseScript
         {
             loadingCamera.enabled = true;
             loadingTexture.enabled = true;
-            if (gameType.ToString() == "tagWaveBased")
+            if (gameType == "tagWaveBased")
                 Application.LoadLevel("LostScreen");
-            else if (gameType.ToString() == "tagNeverEnd")
+            else if (gameType == "tagNeverEnd")
                 Application.LoadLevel("NeverEndEndController");
-            else if (gameType.ToString() == "tagTimeBased")
+            else if (gameType == "tagTimeBased")
                 Application.LoadLevel("TimeBasedEndController");
         }
     }
@@ -322,16 +322,16 @@ public class GameManager : BaseScript
         screenControllerCamera.gameObject.SetActive(false);
         loadingCamera.enabled = true;
         loadingTexture.enabled = true;
-        if (gameType.ToString() == "tagWaveBased")
+        if (gameType == "tagWaveBased")
         {
             PlayerPrefs.SetInt("goldCollected", goldCount);
             PlayerPrefs.SetInt("enemyKilled", enemyDeadCount);
             retoreBackup();
             Application.LoadLevel("LostScreen");
         }
-        else if (gameType.ToString() == "tagNeverEnd")
+        else if (gameType == "tagNeverEnd")
             Application.LoadLevel("NeverEndEndController");
-        else if (gameType.ToString() == "tagTimeBased")
+        else if (gameType == "tagTimeBased")
             Application.LoadLevel("TimeBasedEndController");
     }
 
@@ -402,7 +402,7 @@ public class GameManager : BaseScript
     {
         Vector3 gemPos;
         gemPos = new Vector3();
-        if (gameType.ToString() == "tagWaveBased")
+        if (gameType == "tagWaveBased")
         {
             enemyDeadCount++;
             textKillCount.text = RuntimeServices.op_Addition(string.Empty, enemyDeadCount);
@@ -446,7 +446,7 @@ public class GameManager : BaseScript
             else
                 updateCoinCount(10);
         }
-        else if (gameType.ToString() == "tagNeverEnd")
+        else if (gameType == "tagNeverEnd")
         {
             enemyDeadCount++;
             textKillCount.text = RuntimeServices.op_Addition(string.Empty, enemyDeadCount);
@@ -461,7 +461,7 @@ public class GameManager : BaseScript
             else
                 updateCoinCount(10);
         }
-        else if (gameType.ToString() == "tagTimeBased")
+        else if (gameType == "tagTimeBased")
             if (enemyBase.isBigBoss)
                 updateCoinCount(200);
             else
@@ -497,9 +497,9 @@ public class GameManager : BaseScript
     /// </summary>
     public virtual void onLostChance(bool isBigBoss)
     {
-        if (gameType.ToString() == "tagTimeBased")
+        if (gameType == "tagTimeBased")
             WaveController.sharedInstance().reduceTime();
-        else if (gameType.ToString() == "tagNeverEnd")
+        else if (gameType == "tagNeverEnd")
         {
             indexChances++;
             if (indexChances >= MAX_CHANCES)
@@ -576,10 +576,10 @@ public class GameManager : BaseScript
         victory = false;
         updateGameData();
         GameObject.Find("LostMessage").SetActive(true);
-        if (gameType.ToString() == "tagTimeBased")
+        if (gameType == "tagTimeBased")
         {
         }
-        else if (gameType.ToString() == "tagNeverEnd")
+        else if (gameType == "tagNeverEnd")
         {
             PlayerPrefs.SetInt("neverEndTotalWave", WaveController.sharedInstance().waveNumberCount);
             PlayerPrefs.SetInt("neverEndDeadCount", enemyDeadCount);
@@ -603,7 +603,7 @@ public class GameManager : BaseScript
     {
         // The tutorial wave level resumes through its own routine, which can also end the level
         // after the fifth kill.
-        if (gameLevel == 0 && gameType.ToString() == "tagWaveBased")
+        if (gameLevel == 0 && gameType == "tagWaveBased")
             StartCoroutine_Auto(resumeGameTutorial());
         else
             resumeGame();
@@ -670,7 +670,7 @@ public class GameManager : BaseScript
                     if (raycastHit.transform.Equals(btnPlay.transform) || raycastHit.transform.Equals(btnStart.transform))
                     {
                         UnityObject.Destroy(UnityObject.Instantiate(soundClickPrefab, Vector3.zero, Quaternion.identity), 2);
-                        if (gameLevel == 0 && gameType.ToString() == "tagWaveBased")
+                        if (gameLevel == 0 && gameType == "tagWaveBased")
                             StartCoroutine_Auto(resumeGameTutorial());
                         else
                             resumeGame();
@@ -723,7 +723,7 @@ public class GameManager : BaseScript
     public override void Update()
     {
         onTouchScreen();
-        if (gameType.ToString() == "tagTimeBased")
+        if (gameType == "tagTimeBased")
         {
         }
     }

@@ -53,7 +53,7 @@ public class WaveController : MonoBehaviour {
         gameType = PlayerPrefs.GetString("GameType");
         // check whether it is turn based, never end or time based
         // the enemies are turned on according to the gameLevel
-        if(gameType.ToString() == "tagWaveBased"){
+        if(gameType == "tagWaveBased"){
             // Level 0 of the wave-based mode is the tutorial.
             if(GameManager.sharedInstance().gameLevel==0){
                 tutorialController=((TutorialController)new GameObject("tmp").
@@ -64,11 +64,11 @@ public class WaveController : MonoBehaviour {
                                                         AddComponent(typeof(WaveOfTerrorController)));
                 waveOfTerrorController.init(waveDescriptor);
             }
-        } else if(gameType.ToString() == "tagNeverEnd"){
+        } else if(gameType == "tagNeverEnd"){
             neverEndController=((NeverEndController)new GameObject("tmp").
                                                             AddComponent(typeof(NeverEndController)));
             neverEndController.init(waveDescriptor);
-        } else if(gameType.ToString() == "tagTimeBased"){
+        } else if(gameType == "tagTimeBased"){
             timeBasedController=((TimeBasedController)new GameObject("tmp").
                                                         AddComponent(typeof(TimeBasedController)));
             timeBasedController.init(waveDescriptor);
@@ -86,7 +86,7 @@ public class WaveController : MonoBehaviour {
                                                    enemyCreationInterval));    
         // After the first wave, spawn point 1 is moved onto spawn point 2, so the later waves
         // share that point.
-        if(gameType.ToString() == "tagWaveBased"&&this.waveNumberCount==1){
+        if(gameType == "tagWaveBased"&&this.waveNumberCount==1){
             spawnPoint[1].transform.position = spawnPoint[2].transform.position;
             spawnPoint[1].transform.rotation = spawnPoint[2].transform.rotation;
         }
@@ -95,16 +95,16 @@ public class WaveController : MonoBehaviour {
 	public virtual void restart() {
         waveNumberCount = 0;
         bigBossFree = false;
-        if (gameType.ToString() == "tagWaveBased") {
+        if (gameType == "tagWaveBased") {
             // Level 0 uses the tutorial controller, so waveOfTerrorController is null there.
             if(GameManager.sharedInstance().gameLevel==0){
                 tutorialController.restart();
             }else{
                 waveOfTerrorController.restart();
             }
-        } else if(gameType.ToString() == "tagNeverEnd"){
+        } else if(gameType == "tagNeverEnd"){
             neverEndController.restart();
-        } else if(gameType.ToString() == "tagTimeBased"){
+        } else if(gameType == "tagTimeBased"){
             timeBasedController.restart();
         }
     }
@@ -115,11 +115,11 @@ public class WaveController : MonoBehaviour {
 	}
 	
 	public virtual void checkWaveEnd(bool isBigBoss, bool lostEnemy) {
-        if(gameType.ToString() == "tagTimeBased"){
+        if(gameType == "tagTimeBased"){
             timeBasedController.checkWaveEnd(lostEnemy);
-        }else if(gameType.ToString() == "tagNeverEnd"){
+        }else if(gameType == "tagNeverEnd"){
             neverEndController.checkWaveEnd(lostEnemy);
-        }else if(gameType.ToString() == "tagWaveBased"){
+        }else if(gameType == "tagWaveBased"){
             if(GameManager.sharedInstance().gameLevel==0){
                 // The tutorial handles its own wave ends, so these calls are ignored here.
                 return;
@@ -130,15 +130,15 @@ public class WaveController : MonoBehaviour {
 	
 	// It controls every level methods, it adjust the different levels
 	public virtual void onFixedUpdate () {
-        if (gameType.ToString() == "tagWaveBased") {
+        if (gameType == "tagWaveBased") {
             if(GameManager.sharedInstance().gameLevel==0){
                 tutorialController.onFixedUpdate();
             }else{
                 waveOfTerrorController.onFixedUpdate();
             }
-        } else if(gameType.ToString() == "tagNeverEnd"){
+        } else if(gameType == "tagNeverEnd"){
             neverEndController.onFixedUpdate();
-        } else if(gameType.ToString() == "tagTimeBased"){
+        } else if(gameType == "tagTimeBased"){
             timeBasedController.onFixedUpdate();
         }
     }
