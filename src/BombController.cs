@@ -27,7 +27,7 @@ public class BombController : UnityEngine.MonoBehaviour {
     {
         float playerDistance = UnityEngine.Vector3.Distance(this.player.transform.position, this.transform.position);
         int range = this.maximalRange;
-        System.Collections.IEnumerator enemies = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(GameManager.sharedInstance().enemyManager.getArrayOfEnemies());
+        System.Collections.IEnumerator enemies = GameManager.sharedInstance().enemyManager.getArrayOfEnemies().GetEnumerator();
         while (enemies.MoveNext())
         {
             UnityEngine.GameObject enemyObject = (UnityEngine.GameObject) enemies.Current;
@@ -52,7 +52,7 @@ public class BombController : UnityEngine.MonoBehaviour {
         {
             UnityEngine.Object.Instantiate(this.explosionPrefab, this.transform.position, this.transform.rotation);
             int remainingPower = this.power;
-            System.Collections.IEnumerator hitEnemies = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.enemyArray);
+            System.Collections.IEnumerator hitEnemies = this.enemyArray.GetEnumerator();
             while (hitEnemies.MoveNext())
             {
                 EnemyBase enemy = (EnemyBase) hitEnemies.Current;

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System.Collections;
 using Pathfinding;
@@ -272,7 +271,7 @@ public class EnemyBase : MonoBehaviour
             // are applied once it is running or waiting again.
             if (this.status == EnemyStatus.running || this.status == EnemyStatus.waitting)
             {
-                StartCoroutine(getHit(RuntimeServices.UnboxInt32(this.hitsArray[0])));
+                StartCoroutine(getHit((int)this.hitsArray[0]));
                 this.hitsArray.RemoveAt(0);
             }
             // Queued hits are thrown away once power is gone or the target is reached.

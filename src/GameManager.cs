@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 using UnityObject = UnityEngine.Object;
@@ -131,16 +130,16 @@ public class GameManager : BaseScript
     /// </summary>
     public virtual void createBackup()
     {
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition("backupGold", TAG_RUBY), PlayerPrefs.GetInt(TAG_RUBY));
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition("backupGold", TAG_SEA_WATER), PlayerPrefs.GetInt(TAG_SEA_WATER));
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition("backupGold", TAG_AMBER), PlayerPrefs.GetInt(TAG_AMBER));
+        PlayerPrefs.SetInt("backupGold" + TAG_RUBY, PlayerPrefs.GetInt(TAG_RUBY));
+        PlayerPrefs.SetInt("backupGold" + TAG_SEA_WATER, PlayerPrefs.GetInt(TAG_SEA_WATER));
+        PlayerPrefs.SetInt("backupGold" + TAG_AMBER, PlayerPrefs.GetInt(TAG_AMBER));
     }
 
     public virtual void retoreBackup()
     {
-        PlayerPrefs.SetInt(TAG_RUBY, PlayerPrefs.GetInt(RuntimeServices.op_Addition("backupGold", TAG_RUBY)));
-        PlayerPrefs.SetInt(TAG_SEA_WATER, PlayerPrefs.GetInt(RuntimeServices.op_Addition("backupGold", TAG_SEA_WATER)));
-        PlayerPrefs.SetInt(TAG_AMBER, PlayerPrefs.GetInt(RuntimeServices.op_Addition("backupGold", TAG_AMBER)));
+        PlayerPrefs.SetInt(TAG_RUBY, PlayerPrefs.GetInt("backupGold" + TAG_RUBY));
+        PlayerPrefs.SetInt(TAG_SEA_WATER, PlayerPrefs.GetInt("backupGold" + TAG_SEA_WATER));
+        PlayerPrefs.SetInt(TAG_AMBER, PlayerPrefs.GetInt("backupGold" + TAG_AMBER));
     }
 
     public override void Start()
@@ -405,7 +404,7 @@ public class GameManager : BaseScript
         if (gameType == "tagWaveBased")
         {
             enemyDeadCount++;
-            textKillCount.text = RuntimeServices.op_Addition(string.Empty, enemyDeadCount);
+            textKillCount.text = string.Empty + enemyDeadCount;
             textKillCountBackground.text = textKillCount.text;
             if (gameLevel == 0)
             {
@@ -449,7 +448,7 @@ public class GameManager : BaseScript
         else if (gameType == "tagNeverEnd")
         {
             enemyDeadCount++;
-            textKillCount.text = RuntimeServices.op_Addition(string.Empty, enemyDeadCount);
+            textKillCount.text = string.Empty + enemyDeadCount;
             textKillCountBackground.text = textKillCount.text;
             if (enemyBase.isBigBoss)
             {

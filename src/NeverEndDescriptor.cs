@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -30,7 +29,7 @@ public class NeverEndDescriptor : MonoBehaviour
         for (int i = 0; i < enemyProperty.Length; i += 6)
         {
             // Object names join the prefix and the index, e.g. enemyProperty6.
-            enemyProperty[i] = (EnemyProperty)new GameObject(RuntimeServices.op_Addition("enemyProperty", i)).AddComponent(typeof(EnemyProperty));
+            enemyProperty[i] = (EnemyProperty)new GameObject("enemyProperty" + i).AddComponent(typeof(EnemyProperty));
             enemyProperty[i].type = EnemyProperty.WHITE_NINJA;
             // Fibonacci-style growth: each power is the last two summed, giving 1, 2, 3, 5, 8 over
             // the waves.
@@ -39,18 +38,18 @@ public class NeverEndDescriptor : MonoBehaviour
             numberEnemies[i] = 7;
             previousPowerNormalEnemy = powerStepNormalEnemy;
             powerStepNormalEnemy = enemyProperty[i].power;
-            enemyProperty[i + 1] = (EnemyProperty)new GameObject(RuntimeServices.op_Addition("enemyProperty", i + 1)).AddComponent(typeof(EnemyProperty));
+            enemyProperty[i + 1] = (EnemyProperty)new GameObject("enemyProperty" + (i + 1)).AddComponent(typeof(EnemyProperty));
             enemyProperty[i + 1].type = EnemyProperty.RED_NINJA;
             // Integer division: power 5 gives 3.
             enemyProperty[i + 1].power = enemyProperty[i].power / 2 + 1;
             enemyProperty[i + 1].speed = (int)speedStep;
             numberEnemies[i + 1] = 7;
-            enemyProperty[i + 2] = (EnemyProperty)new GameObject(RuntimeServices.op_Addition("enemyProperty", i + 2)).AddComponent(typeof(EnemyProperty));
+            enemyProperty[i + 2] = (EnemyProperty)new GameObject("enemyProperty" + (i + 2)).AddComponent(typeof(EnemyProperty));
             enemyProperty[i + 2].type = EnemyProperty.BLACK_NINJA;
             enemyProperty[i + 2].power = enemyProperty[i].power;
             enemyProperty[i + 2].speed = 5;
             numberEnemies[i + 2] = 7;
-            enemyProperty[i + 3] = (EnemyProperty)new GameObject(RuntimeServices.op_Addition("enemyProperty", i + 3)).AddComponent(typeof(EnemyProperty));
+            enemyProperty[i + 3] = (EnemyProperty)new GameObject("enemyProperty" + (i + 3)).AddComponent(typeof(EnemyProperty));
             enemyProperty[i + 3].type = EnemyProperty.BIG_MUSTACHE;
             // Same scheme seeded with 3: 3, 6, 9, 15, 24.
             enemyProperty[i + 3].power = powerStepNormalBoss + previousPowerNormalBoss;
@@ -58,7 +57,7 @@ public class NeverEndDescriptor : MonoBehaviour
             numberEnemies[i + 3] = 7;
             previousPowerNormalBoss = powerStepNormalBoss;
             powerStepNormalBoss = enemyProperty[i + 3].power;
-            enemyProperty[i + 4] = (EnemyProperty)new GameObject(RuntimeServices.op_Addition("enemyProperty", i + 4)).AddComponent(typeof(EnemyProperty));
+            enemyProperty[i + 4] = (EnemyProperty)new GameObject("enemyProperty" + (i + 4)).AddComponent(typeof(EnemyProperty));
             enemyProperty[i + 4].type = EnemyProperty.BAD_GIRL;
             // Half the boss power, rounded down; 3 gives 1.
             enemyProperty[i + 4].power = enemyProperty[i + 3].power / 2;
@@ -68,7 +67,7 @@ public class NeverEndDescriptor : MonoBehaviour
             // 45, 37, 82.
             if (enemyCount % 3 == 0)
             {
-                enemyProperty[i + 5] = (EnemyProperty)new GameObject(RuntimeServices.op_Addition("enemyProperty", i + 5)).AddComponent(typeof(EnemyProperty));
+                enemyProperty[i + 5] = (EnemyProperty)new GameObject("enemyProperty" + (i + 5)).AddComponent(typeof(EnemyProperty));
                 enemyProperty[i + 5].type = EnemyProperty.BIG_BOSS_BIG_MUSTACHE;
                 enemyProperty[i + 5].power = powerStepTimeBoss + previousPowerBossBoss;
                 enemyProperty[i + 5].speed = (int)speedStepBoss;
@@ -80,7 +79,7 @@ public class NeverEndDescriptor : MonoBehaviour
             {
                 if (enemyCount % 3 == 1)
                 {
-                    enemyProperty[i + 5] = (EnemyProperty)new GameObject(RuntimeServices.op_Addition("enemyProperty", i + 5)).AddComponent(typeof(EnemyProperty));
+                    enemyProperty[i + 5] = (EnemyProperty)new GameObject("enemyProperty" + (i + 5)).AddComponent(typeof(EnemyProperty));
                     enemyProperty[i + 5].type = EnemyProperty.BIG_BOSS_BAD_GIRL;
                     // Averages the last two instead of summing, so this boss can be weaker than
                     // the one before (45 then 37).
@@ -94,7 +93,7 @@ public class NeverEndDescriptor : MonoBehaviour
                 {
                     if (enemyCount % 3 == 2)
                     {
-                        enemyProperty[i + 5] = (EnemyProperty)new GameObject(RuntimeServices.op_Addition("enemyProperty", i + 5)).AddComponent(typeof(EnemyProperty));
+                        enemyProperty[i + 5] = (EnemyProperty)new GameObject("enemyProperty" + (i + 5)).AddComponent(typeof(EnemyProperty));
                         enemyProperty[i + 5].type = EnemyProperty.BIG_BOSS_UGLY_GUY;
                         enemyProperty[i + 5].power = powerStepTimeBoss + previousPowerBossBoss;
                         enemyProperty[i + 5].speed = 4;

@@ -1,4 +1,4 @@
-// Stand-in for the UnityScript language runtime (UnityScript.Lang.Array, UnityRuntimeServices) used by compiled scripts. Not the real runtime.
+// Stand-in for the UnityScript language runtime (UnityScript.Lang.Array) used by compiled scripts. Not the real runtime.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -29,15 +29,5 @@ namespace UnityScript.Lang
         public void Clear() { items.Clear(); }
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
-    }
-
-    public static class UnityRuntimeServices
-    {
-        /// <summary>Enumerator over an enumerable (or the enumerator itself).</summary>
-        public static IEnumerator GetEnumerator(object obj)
-        {
-            if (obj is IEnumerator e) return e;
-            return ((IEnumerable)obj).GetEnumerator();
-        }
     }
 }
