@@ -16,9 +16,7 @@ public class AutoScreenPosition : UnityEngine.MonoBehaviour {
         // Example: a 1920x1080 screen has ratio 1.78, so scale is about 1.19 and x = 2 becomes
         // about 2.37.
         float scale = aspectRatio / AutoScreenPosition.SCREEN_REFERENCE;
-        UnityEngine.Vector3 localPosition;
-        localPosition = new UnityEngine.Vector3(this.transform.localPosition.x * scale, this.transform.localPosition.y, this.transform.localPosition.z);
-        this.transform.localPosition = localPosition;
+        this.transform.localPosition = new UnityEngine.Vector3(this.transform.localPosition.x * scale, this.transform.localPosition.y, this.transform.localPosition.z);
         return;
     }
     

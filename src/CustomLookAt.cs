@@ -11,11 +11,9 @@ public class CustomLookAt : UnityEngine.MonoBehaviour {
     {
         if (null != this.target)
         {
-            float time = UnityEngine.Time.deltaTime;
-            UnityEngine.Vector3 currentTarget = this.lookAtTarget;
             UnityEngine.Vector3 position = this.target.position;
             // Eases the look point toward the target at speed * deltaTime per step.
-            this.lookAtTarget = UnityEngine.Vector3.Lerp(currentTarget, position, time * this.speed);
+            this.lookAtTarget = UnityEngine.Vector3.Lerp(this.lookAtTarget, position, UnityEngine.Time.deltaTime * this.speed);
             // x and z take the target's own, so the object faces it at once and only the height eases.
             this.lookAtTarget.x = position.x;
             this.lookAtTarget.z = position.z;

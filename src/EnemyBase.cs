@@ -95,12 +95,9 @@ public class EnemyBase : MonoBehaviour
         this.characterController = this.gameObject.GetComponent(typeof(CharacterController)) as CharacterController;
         
         // Parks the enemy far off at 99999 on every axis until it is sent into play.
-        int x = 99999;
-        this.gameObject.transform.position = new Vector3(x, gameObject.transform.position.y, this.gameObject.transform.position.z);
-        int y = 99999;
-        this.gameObject.transform.position = new Vector3(gameObject.transform.position.x, y, this.gameObject.transform.position.z);
-        int z = 99999;
-        this.gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, z);
+        this.gameObject.transform.position = new Vector3(99999, gameObject.transform.position.y, this.gameObject.transform.position.z);
+        this.gameObject.transform.position = new Vector3(gameObject.transform.position.x, 99999, this.gameObject.transform.position.z);
+        this.gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 99999);
     }
     
     public virtual void removeFromScene()

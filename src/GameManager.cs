@@ -734,12 +734,7 @@ public class GameManager : BaseScript
 
     public override bool isPaused()
     {
-        var _isPaused = gameState == GameState.paused;
-        if (!_isPaused)
-        {
-            _isPaused = gameState == GameState.showGem;
-        }
-        return _isPaused;
+        return gameState == GameState.paused || gameState == GameState.showGem;
     }
 
     public virtual System.Collections.IEnumerator resumeGameTutorial()

@@ -220,8 +220,6 @@ public class ItemsController : MonoBehaviour
 
 	public void upgradeItem(int item)
 	{
-		int i = 0;
-		
 		if (item == ITEM_SWORD)
 		{
 			// Price index is the level being bought, e.g. level 2 to 3 reads swordUpgradePrice[3].
@@ -260,11 +258,9 @@ public class ItemsController : MonoBehaviour
 				PlayerPrefs.SetInt(getTagByGameType(TAG_NEW_ITEM_ARCHER), archerLevel + 1);				
 				itemList[item].txtItemLevel.text = string.Empty + (archerLevel + 1);
 				GameManager.sharedInstance().updateCoinCount(-priceDescriptor.archerUpgradePrice[getPriceIndex(archerLevel + 1)]);
-				i = 0;
-				
 				// Archers already in play get the new level; heroes released later take
 				// archerLevel from releaseHero.
-				for(i = 0; i < HeroManager.sharedInstance().getArrayOfArchers().length; i++)
+				for(int i = 0; i < HeroManager.sharedInstance().getArrayOfArchers().length; i++)
 				{
 					(HeroManager.sharedInstance().getArrayOfArchers()[i] as GameObject).GetComponent<HeroBase>().setLevel(archerLevel + 1);
 				}

@@ -41,8 +41,7 @@ public class LostScreenController : BaseScript
 		// Restore normal speed; timeScale carries over from the previous scene.
 		Time.timeScale = 1;
 		gameType = PlayerPrefs.GetString("GameType");
-		int enemyKilled = 0;
-		enemyKilled = PlayerPrefs.GetInt("enemyKilled");
+		int enemyKilled = PlayerPrefs.GetInt("enemyKilled");
 		texts[0].text += " " + enemyKilled;
 		// texts[1] always repeats texts[0].
 		texts[1].text = texts[0].text;

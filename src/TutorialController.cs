@@ -140,19 +140,16 @@ public class TutorialController : MonoBehaviour {
         if(tutorialIndex==3){
             // set the heigh of check point 4
             // unfreezing and setting the next wave
-            var y = 5.5f;
             var position = GameObject.Find("CheckPoint03").transform.position;
-            position.y = y;
+            position.y = 5.5f;
             GameObject.Find("CheckPoint03").transform.position = position;
-            y = 5.5f;
             position = GameObject.Find("CheckPoint04").transform.position;
-            position.y = y;
+            position.y = 5.5f;
             GameObject.Find("CheckPoint04").transform.position = position;
         }else if(tutorialIndex==5){
             freeNinjas();
-            var y = 5.5f;
             var position = GameObject.Find("CheckPoint05").transform.position;
-            position.y = y;
+            position.y = 5.5f;
             GameObject.Find("CheckPoint05").transform.position = position;
         }else if(tutorialIndex==6){
             GameManager.sharedInstance().minimapCamera.gameObject.SetActive(true);

@@ -36,9 +36,8 @@ public class VictoryScreenController : BaseScript {
     /// </summary>
     public override void onAlertDialogCancel()
     {
-        int hiddenHeight = 9999;
         UnityEngine.Vector3 position = this.alertDialog.transform.position;
-        position.y = hiddenHeight;
+        position.y = 9999;
         this.alertDialog.transform.position = position;
     }
     
@@ -52,41 +51,36 @@ public class VictoryScreenController : BaseScript {
         VictoryScreenController.itemBonus = 0;
         if (UnityEngine.PlayerPrefs.GetInt(GameManager.TAG_RUBY) == 1)
         {
-            float height = -3.9f;
             UnityEngine.Vector3 position = this.ruby.transform.position;
-            position.y = height;
+            position.y = -3.9f;
             this.ruby.transform.position = position;
             VictoryScreenController.itemBonus = 10;
         }
         if (UnityEngine.PlayerPrefs.GetInt(GameManager.TAG_SEA_WATER) == 1)
         {
-            float height = -3.9f;
             UnityEngine.Vector3 position = this.seaWater.transform.position;
-            position.y = height;
+            position.y = -3.9f;
             this.seaWater.transform.position = position;
             VictoryScreenController.itemBonus += 10;
         }
         if (UnityEngine.PlayerPrefs.GetInt(GameManager.TAG_AMBER) == 1)
         {
-            float height = -3.9f;
             UnityEngine.Vector3 position = this.amber.transform.position;
-            position.y = height;
+            position.y = -3.9f;
             this.amber.transform.position = position;
             VictoryScreenController.itemBonus += 10;
         }
         if (UnityEngine.PlayerPrefs.GetInt(GameManager.TAG_AMETHYST) == 1)
         {
-            float height = -3.9f;
             UnityEngine.Vector3 position = this.amber.transform.position;
-            position.y = height;
+            position.y = -3.9f;
             this.amber.transform.position = position;
             VictoryScreenController.itemBonus += 10;
         }
         if (UnityEngine.PlayerPrefs.GetInt(GameManager.TAG_JASPER) == 1)
         {
-            float height = -3.9f;
             UnityEngine.Vector3 position = this.amber.transform.position;
-            position.y = height;
+            position.y = -3.9f;
             this.amber.transform.position = position;
             VictoryScreenController.itemBonus += 10;
         }
@@ -156,9 +150,8 @@ public class VictoryScreenController : BaseScript {
         }
         else
         {
-            int shownHeight = -2;
             UnityEngine.Vector3 position = this.alertDialog.transform.position;
-            position.y = shownHeight;
+            position.y = -2;
             this.alertDialog.transform.position = position;
         }
     }
