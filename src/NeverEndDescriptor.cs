@@ -21,11 +21,11 @@ public class NeverEndDescriptor : MonoBehaviour
         float speedStepBoss = 3.5f;
         int powerStepNormalEnemy = 1;
         int powerStepNormalBoss = 3;
-        int powerStepTimeBoss = 15;
+        int powerStepBigBoss = 15;
         int previousPowerNormalEnemy = 0;
         int previousPowerNormalBoss = 0;
-        int previousPowerBossBoss = 0;
-        int enemyCount = 0;
+        int previousPowerBigBoss = 0;
+        int groupCount = 0;
         for (int i = 0; i < enemyProperty.Length; i += 6)
         {
             // Object names join the prefix and the index, e.g. enemyProperty6.
@@ -65,46 +65,46 @@ public class NeverEndDescriptor : MonoBehaviour
             numberEnemies[i + 4] = 4;
             // The sixth slot cycles three boss types that share one power chain, e.g. 15, 15, 30,
             // 45, 37, 82.
-            if (enemyCount % 3 == 0)
+            if (groupCount % 3 == 0)
             {
                 enemyProperty[i + 5] = (EnemyProperty)new GameObject("enemyProperty" + (i + 5)).AddComponent(typeof(EnemyProperty));
                 enemyProperty[i + 5].type = EnemyProperty.BIG_BOSS_BIG_MUSTACHE;
-                enemyProperty[i + 5].power = powerStepTimeBoss + previousPowerBossBoss;
+                enemyProperty[i + 5].power = powerStepBigBoss + previousPowerBigBoss;
                 enemyProperty[i + 5].speed = (int)speedStepBoss;
                 numberEnemies[i + 5] = 2;
-                previousPowerBossBoss = powerStepTimeBoss;
-                powerStepTimeBoss = enemyProperty[i + 5].power;
+                previousPowerBigBoss = powerStepBigBoss;
+                powerStepBigBoss = enemyProperty[i + 5].power;
             }
             else
             {
-                if (enemyCount % 3 == 1)
+                if (groupCount % 3 == 1)
                 {
                     enemyProperty[i + 5] = (EnemyProperty)new GameObject("enemyProperty" + (i + 5)).AddComponent(typeof(EnemyProperty));
                     enemyProperty[i + 5].type = EnemyProperty.BIG_BOSS_BAD_GIRL;
                     // Averages the last two instead of summing, so this boss can be weaker than
                     // the one before (45 then 37).
-                    enemyProperty[i + 5].power = (powerStepTimeBoss + previousPowerBossBoss) / 2;
+                    enemyProperty[i + 5].power = (powerStepBigBoss + previousPowerBigBoss) / 2;
                     enemyProperty[i + 5].speed = 4;
                     numberEnemies[i + 5] = 2;
-                    previousPowerBossBoss = powerStepTimeBoss;
-                    powerStepTimeBoss = enemyProperty[i + 5].power;
+                    previousPowerBigBoss = powerStepBigBoss;
+                    powerStepBigBoss = enemyProperty[i + 5].power;
                 }
                 else
                 {
-                    if (enemyCount % 3 == 2)
+                    if (groupCount % 3 == 2)
                     {
                         enemyProperty[i + 5] = (EnemyProperty)new GameObject("enemyProperty" + (i + 5)).AddComponent(typeof(EnemyProperty));
                         enemyProperty[i + 5].type = EnemyProperty.BIG_BOSS_UGLY_GUY;
-                        enemyProperty[i + 5].power = powerStepTimeBoss + previousPowerBossBoss;
+                        enemyProperty[i + 5].power = powerStepBigBoss + previousPowerBigBoss;
                         enemyProperty[i + 5].speed = 4;
                         numberEnemies[i + 5] = 1;
-                        previousPowerBossBoss = powerStepTimeBoss;
-                        powerStepTimeBoss = enemyProperty[i + 5].power;
+                        previousPowerBigBoss = powerStepBigBoss;
+                        powerStepBigBoss = enemyProperty[i + 5].power;
                     }
                 }
             }
-            // Counts waves, not enemies; it picks the boss type.
-            enemyCount++;
+            // Counts the groups of six waves, not enemies; it picks the boss type.
+            groupCount++;
         }
     }
 }

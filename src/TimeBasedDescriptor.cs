@@ -24,21 +24,21 @@ public class TimeBasedDescriptor : MonoBehaviour {
         var power = 1;
         var power2 = 4;
         var power3 = 20;
-        var newPower = 0;
-        var newPower2 = 0;
-        var newPower3 = 0;
+        var previousPower = 0;
+        var previousPower2 = 0;
+        var previousPower3 = 0;
         var count = 0;
-        // power and newPower grow like a Fibonacci sequence from one group to the next: white
+        // power and previousPower grow like a Fibonacci sequence from one group to the next: white
         // power runs 1, 2, 3, 5, 8...
         for (var index = 0; index< enemyProperty.Length; index+=6){
             enemyProperty[index] = new GameObject("enemyProperty"+index)
                                                 .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
             enemyProperty[index].type = EnemyProperty.WHITE_NINJA;
             // Game level descriptions for turn base
-            enemyProperty[index].power = power + newPower;
+            enemyProperty[index].power = power + previousPower;
             enemyProperty[index].speed = 4;
             numberEnemies[index] = 7;
-            newPower = power;
+            previousPower = power;
             power = enemyProperty[index].power;
             // index + 1        
             enemyProperty[index+1] = new GameObject("enemyProperty"+(index+1))
@@ -60,11 +60,11 @@ public class TimeBasedDescriptor : MonoBehaviour {
             enemyProperty[index+3] = new GameObject("enemyProperty"+(index+3))
                                                 .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
             enemyProperty[index+3].type = EnemyProperty.BIG_MUSTACHE;
-            enemyProperty[index+3].power = power2 + newPower2;
+            enemyProperty[index+3].power = power2 + previousPower2;
             // (int)3.5f truncates to 3, and (int)6.5f above truncates to 6.
             enemyProperty[index+3].speed = (int)speedBoss;
             numberEnemies[index+3] = 7;
-            newPower2 = power2;
+            previousPower2 = power2;
             power2 = enemyProperty[index+3].power;
             // index + 4   
             enemyProperty[index+4] = new GameObject("enemyProperty"+(index+4))
@@ -79,28 +79,28 @@ public class TimeBasedDescriptor : MonoBehaviour {
                 enemyProperty[index+5] = new GameObject("enemyProperty"+(index+5))
                                                    .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
                 enemyProperty[index+5].type = EnemyProperty.BIG_BOSS_BIG_MUSTACHE;
-                enemyProperty[index+5].power = power3 + newPower3;
+                enemyProperty[index+5].power = power3 + previousPower3;
                 enemyProperty[index+5].speed = (int)speedBoss;
                 numberEnemies[index+5] = 2;
-                newPower3 = power3;
+                previousPower3 = power3;
                 power3 = enemyProperty[index+5].power;
             }else if(count%3==1){
                 enemyProperty[index+5] = new GameObject("enemyProperty"+(index+5))
                                                    .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
                 enemyProperty[index+5].type = EnemyProperty.BIG_BOSS_BAD_GIRL;
-                enemyProperty[index+5].power = (power3 + newPower3)/2;
+                enemyProperty[index+5].power = (power3 + previousPower3)/2;
                 enemyProperty[index+5].speed = 4;
                 numberEnemies[index+5] = 2;
-                newPower3 = power3;
+                previousPower3 = power3;
                 power3 = enemyProperty[index+5].power;
             }else if(count%3==2){
                 enemyProperty[index+5] = new GameObject("enemyProperty"+(index+5))
                                                    .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
                 enemyProperty[index+5].type = EnemyProperty.BIG_BOSS_UGLY_GUY;
-                enemyProperty[index+5].power = power3 + newPower3;
+                enemyProperty[index+5].power = power3 + previousPower3;
                 enemyProperty[index+5].speed = 4;
                 numberEnemies[index+5] = 1;
-                newPower3 = power3;
+                previousPower3 = power3;
                 power3 = enemyProperty[index+5].power;
             }
             count++;

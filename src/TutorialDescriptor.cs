@@ -14,13 +14,13 @@ public class TutorialDescriptor : MonoBehaviour {
     // load the descriptor of enemies
     public virtual void load(){
         var power = 1;
-        var newPower = 0;
+        var previousPower = 0;
         for (var index = 0; index< enemyProperty.Length; index++) {
             enemyProperty[index] = new GameObject("enemyProperty"+index).
                                                 AddComponent(typeof(EnemyProperty)) as EnemyProperty;
             enemyProperty[index].type = EnemyProperty.BLACK_NINJA;
-            // newPower is never updated, so each entry has power 1.
-            enemyProperty[index].power = power + newPower;
+            // previousPower is never updated, so each entry has power 1.
+            enemyProperty[index].power = power + previousPower;
             enemyProperty[index].speed = 4;
             numberEnemies[index] = 5;
         }    

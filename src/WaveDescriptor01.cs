@@ -15,20 +15,20 @@ public class WaveDescriptor01 : Descriptor {
         var power = 1;
         var power2 = 4;
         var power3 = 20;
-        var newPower = 0;
-        var newPower2 = 0;
-        var newPower3 = 0;
+        var previousPower = 0;
+        var previousPower2 = 0;
+        var previousPower3 = 0;
         // The stop at Length-1 = 9 keeps index+2 at most 8, leaving the last slot for the boss.
         for (var index = 0; index< enemyProperty.Length-1; index+=3){
             enemyProperty[index] = new GameObject("enemyProperty"+index)
                                                 .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
             enemyProperty[index].type = EnemyProperty.WHITE_NINJA;
             // Game level descriptions for turn base
-            enemyProperty[index].power = power + newPower;
+            enemyProperty[index].power = power + previousPower;
             enemyProperty[index].speed = 4;
             numberEnemies[index] = 7;
             // Fibonacci-style growth: white power runs 1, 2, 3 across the three groups.
-            newPower = power;
+            previousPower = power;
             power = enemyProperty[index].power;
             // index + 1        
             enemyProperty[index+1] = new GameObject("enemyProperty"+(index+1))
@@ -48,8 +48,8 @@ public class WaveDescriptor01 : Descriptor {
         enemyProperty[enemyProperty.Length-1] = new GameObject("enemyProperty"+(enemyProperty.Length-1))
                                                     .AddComponent(typeof(EnemyProperty)) as EnemyProperty; 
         enemyProperty[enemyProperty.Length-1].type = EnemyProperty.BIG_BOSS_BIG_MUSTACHE;
-        // newPower3 is still 0, so the boss has power 20.
-        enemyProperty[enemyProperty.Length-1].power = power3 + newPower3;
+        // previousPower3 is still 0, so the boss has power 20.
+        enemyProperty[enemyProperty.Length-1].power = power3 + previousPower3;
         enemyProperty[enemyProperty.Length-1].speed = (int)speedBoss;
         numberEnemies[enemyProperty.Length-1] = 2;
     }    

@@ -22,21 +22,21 @@ public class WaveDescriptor02 : Descriptor
 		int power_mustache = 32;
 		int power_boss = 160 ;
 		
-		int aux1 = 0;
-		int aux2 = 0;
-		int aux3 = 0;
+		int previous_power_white = 0;
+		int previous_power_mustache = 0;
+		int previous_power_boss = 0;
 		
 		
 		// With eleven slots the loop runs for a = 0 and 5, leaving slot 10 for the final boss.
 		for (int a = 0; a < enemyProperty.Length - 1; a = a + 5) {
 			enemyProperty[a] = new GameObject("enemyProperty" + a).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
 			enemyProperty[a].type = EnemyProperty.WHITE_NINJA;
-			// aux1 is zero on the first pass, so white goes 8, then 8+8/2=12.
-			enemyProperty[a].power = power_white + (aux1 / 2);
+			// previous_power_white is zero on the first pass, so white goes 8, then 8+8/2=12.
+			enemyProperty[a].power = power_white + (previous_power_white / 2);
 			enemyProperty[a].speed = (int)speed_ninja_white;
 			numberEnemies[a] = 4;
 			
-			aux1 = power_white;
+			previous_power_white = power_white;
 			power_white = enemyProperty[a].power;
 			
 			enemyProperty[a + 1] = new GameObject("enemyProperty" + (a + 1)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
@@ -49,11 +49,11 @@ public class WaveDescriptor02 : Descriptor
 			enemyProperty[a + 2] = new GameObject("enemyProperty" + (a + 2)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
 			enemyProperty[a + 2].type = EnemyProperty.BIG_MUSTACHE;
 			// Mustache goes 32, then 32+32/2=48.
-			enemyProperty[a + 2].power = power_mustache + (aux2 / 2);
+			enemyProperty[a + 2].power = power_mustache + (previous_power_mustache / 2);
 			enemyProperty[a + 2].speed = (int)speed_ninja_mustache;
 			numberEnemies[a + 2] = 4;
 			
-			aux2 = power_mustache;
+			previous_power_mustache = power_mustache;
 			power_mustache = enemyProperty[a + 2].power;
 			
 			enemyProperty[a + 3] = new GameObject("enemyProperty" + (a + 3)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
@@ -66,27 +66,27 @@ public class WaveDescriptor02 : Descriptor
 			if (a == 0) {
 				enemyProperty[a + 4] = new GameObject("enemyProperty" + (a + 4)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
 				enemyProperty[a + 4].type = EnemyProperty.BIG_BOSS_BIG_MUSTACHE;
-				enemyProperty[a + 4].power = power_boss + (aux3 / 2);
+				enemyProperty[a + 4].power = power_boss + (previous_power_boss / 2);
 				enemyProperty[a + 4].speed = (int)speed_ninja_mustache;
 				numberEnemies[a + 4] = 2;
-				aux3 = power_boss;
+				previous_power_boss = power_boss;
 				power_boss = enemyProperty[a + 4].power;
 			} else {
 				enemyProperty[a + 4] = new GameObject("enemyProperty" + (a + 4)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
 				enemyProperty[a + 4].type = EnemyProperty.BIG_BOSS_BAD_GIRL;
 				// First boss 160, this one 160+160=320.
-				enemyProperty[a + 4].power = power_boss + aux3;
+				enemyProperty[a + 4].power = power_boss + previous_power_boss;
 				enemyProperty[a + 4].speed = (int)speed_ninja_red;
 				numberEnemies[a + 4] = 2;
-				aux3 = power_boss;
+				previous_power_boss = power_boss;
 				power_boss = enemyProperty[a + 4].power;
 			}
 		}
 		
 		enemyProperty[enemyProperty.Length - 1] = new GameObject("enemyProperty" + (enemyProperty.Length - 1)).AddComponent(typeof(EnemyProperty)) as EnemyProperty;
 		enemyProperty[enemyProperty.Length - 1].type = EnemyProperty.BIG_BOSS_UGLY_GUY;
-		// After the loop power_boss is 320 and aux3 160, so the final boss has 480.
-		enemyProperty[enemyProperty.Length - 1].power = power_boss + aux3;
+		// After the loop power_boss is 320 and previous_power_boss 160, so the final boss has 480.
+		enemyProperty[enemyProperty.Length - 1].power = power_boss + previous_power_boss;
 		enemyProperty[enemyProperty.Length - 1].speed = (int)speed_ninja_black;
 		numberEnemies[enemyProperty.Length - 1] = 1;
 	}
