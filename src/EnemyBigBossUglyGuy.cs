@@ -44,13 +44,13 @@ public class EnemyBigBossUglyGuy : EnemyBase
         // chosen hero.
         iTween.MoveTo(fireBall, iTween.Hash("y", 15, "time", 0.5f, "easeType", iTween.EaseType.linear));
         Destroy(fireBall, 2);
-        StartCoroutine(attackedEnemy.getHit());
+        StartCoroutine(attackedHero.getHit());
 
         this.status = EnemyStatus.running;
-        this.attackedEnemy = null;
+        this.attackedHero = null;
     }
 
-    private HeroBase attackedEnemy = null;
+    private HeroBase attackedHero = null;
     
     private Transform    magicSpawnPoint;
     
@@ -62,7 +62,7 @@ public class EnemyBigBossUglyGuy : EnemyBase
         float distanceVisible = 15;
 
         float distance      = 9999;
-        float shortDistance = 0.0f;
+        float heroDistance = 0.0f;
         GameObject hero     = null;
         HeroBase obj        = null;
         foreach (GameObject archer in GameManager.sharedInstance().heroManager.getArrayOfArchers())
@@ -71,11 +71,11 @@ public class EnemyBigBossUglyGuy : EnemyBase
             obj = hero.GetComponent(typeof(HeroBase)) as HeroBase;
             if (obj.status == HeroBase.HeroStatus.idle)
             {
-                shortDistance = Vector3.Distance(hero.transform.position, transform.position);
-                if (shortDistance < distance)
+                heroDistance = Vector3.Distance(hero.transform.position, transform.position);
+                if (heroDistance < distance)
                 {
-                    attackedEnemy = obj;
-                    distance = shortDistance;
+                    attackedHero = obj;
+                    distance = heroDistance;
                 }
             }
         }
@@ -87,16 +87,16 @@ public class EnemyBigBossUglyGuy : EnemyBase
             obj = hero.GetComponent(typeof(HeroBase)) as HeroBase;
             if (obj.status == HeroBase.HeroStatus.idle)
             {
-                shortDistance = Vector3.Distance(hero.transform.position, transform.position);
-                if (shortDistance < distance)
+                heroDistance = Vector3.Distance(hero.transform.position, transform.position);
+                if (heroDistance < distance)
                 {
-                    attackedEnemy = obj;
-                    distance = shortDistance;
+                    attackedHero = obj;
+                    distance = heroDistance;
                 }
             }
         }
         
-        if (attackedEnemy != null && distance < distanceVisible)
+        if (attackedHero != null && distance < distanceVisible)
             StartCoroutine(attackHero());
     }
     

@@ -408,18 +408,18 @@ public class EnemyManager : MonoBehaviour
 			}
 			else if (enemy.status == EnemyBase.EnemyStatus.reborning)
 			{
-				GameObject bigBossBadGirl = null;
+				GameObject badGirlClone = null;
 				if (enemy.type == EnemyBase.EnemyType.badGirl)
 				{
 					// Any reborning enemy that is not a plain bad girl is treated as the boss bad
 					// girl. Its clone is taken from the matching index.
-					bigBossBadGirl = (GameObject)cacheOfBadGirlClone[enemy.index];
-					StartCoroutine((enemy as EnemyBadGirl).reborn(bigBossBadGirl, particleBadGirlReborn, arrayOfEnemies));
+					badGirlClone = (GameObject)cacheOfBadGirlClone[enemy.index];
+					StartCoroutine((enemy as EnemyBadGirl).reborn(badGirlClone, particleBadGirlReborn, arrayOfEnemies));
 				}
 				else
 				{					
-					bigBossBadGirl = (GameObject)cacheOfBigBossBadGirlClone[enemy.index];
-					StartCoroutine((enemy as EnemyBigBossBadGirl).reborn(bigBossBadGirl, particleBadGirlReborn, arrayOfEnemies));
+					badGirlClone = (GameObject)cacheOfBigBossBadGirlClone[enemy.index];
+					StartCoroutine((enemy as EnemyBigBossBadGirl).reborn(badGirlClone, particleBadGirlReborn, arrayOfEnemies));
 				}
 			}
 			// Runs for reborning enemies too, after their reborn coroutine is started.

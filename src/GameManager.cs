@@ -340,14 +340,14 @@ public class GameManager : BaseScript
     /// </summary>
     public virtual void onChangeWave(int waveNumberCount)
     {
-        var sword = PlayerPrefs.GetInt(ItemsController.TAG_NEW_ITEM_BOMB);
+        var bomb = PlayerPrefs.GetInt(ItemsController.TAG_NEW_ITEM_BOMB);
         var archer = PlayerPrefs.GetInt(ItemsController.TAG_NEW_ITEM_ARCHER);
-        var sourceress = PlayerPrefs.GetInt(ItemsController.TAG_NEW_ITEM_SORCERESS);
-        if (sword == 0 && waveNumberCount >= 5)
+        var sorceress = PlayerPrefs.GetInt(ItemsController.TAG_NEW_ITEM_SORCERESS);
+        if (bomb == 0 && waveNumberCount >= 5)
             itemsController.createNewItem(ItemsController.TAG_NEW_ITEM_BOMB);
-        if (sword != 0 && archer == 0 && waveNumberCount >= 3 && gameLevel > 1)
+        if (bomb != 0 && archer == 0 && waveNumberCount >= 3 && gameLevel > 1)
             itemsController.createNewItem(ItemsController.TAG_NEW_ITEM_ARCHER);
-        if (sword != 0 && archer != 0 && sourceress == 0 && waveNumberCount >= 3 && gameLevel > 2)
+        if (bomb != 0 && archer != 0 && sorceress == 0 && waveNumberCount >= 3 && gameLevel > 2)
             itemsController.createNewItem(ItemsController.TAG_NEW_ITEM_SORCERESS);
     }
 

@@ -52,20 +52,20 @@ public class TimeBasedEndController : BaseScript {
 		Time.timeScale = 1;
 
 		int resultTime = PlayerPrefs.GetInt("timeBasedTotalTime");
-		int resultMapCount = PlayerPrefs.GetInt("timeBasedLostCount");
-		int resultCharacterCount = PlayerPrefs.GetInt("timeBasedDeadCount");
+		int resultLostCount = PlayerPrefs.GetInt("timeBasedLostCount");
+		int resultDeadCount = PlayerPrefs.GetInt("timeBasedDeadCount");
 		texts[0].text = texts[0].text + " " + resultTime;
 		// Each odd-indexed text copies the even one before it, so paired meshes always show the
 		// same string; the even one must be built first.
 		texts[1].text = texts[0].text;
-		texts[2].text = texts[2].text + " " + resultMapCount;
+		texts[2].text = texts[2].text + " " + resultLostCount;
 		texts[3].text = texts[2].text;		
-		texts[4].text = texts[4].text + " " + resultCharacterCount;
+		texts[4].text = texts[4].text + " " + resultDeadCount;
 		texts[5].text = texts[4].text;
 
 		//Comparing result
 		int bestTime = PlayerPrefs.GetInt("timeBasedBestTime");        		
-		int bestCharacter = PlayerPrefs.GetInt("timeBasedBestDead");
+		int bestDead = PlayerPrefs.GetInt("timeBasedBestDead");
 
 		bool newBest = false;
 
@@ -75,25 +75,25 @@ public class TimeBasedEndController : BaseScript {
 			newBest = true;
 		}
 		else if(resultTime == bestTime) {
-			if(resultCharacterCount > bestCharacter) {
+			if(resultDeadCount > bestDead) {
 				newBest = true;
 			}
 		}
 
 		if(newBest == true) {
-			texts[6].text = "New Best" + "\n    Time: " + resultTime + "\n    Enemy killed: " + resultCharacterCount;
+			texts[6].text = "New Best" + "\n    Time: " + resultTime + "\n    Enemy killed: " + resultDeadCount;
 			// Time and kills are saved together so the stored best stays a consistent pair.
 			PlayerPrefs.SetInt("timeBasedBestTime", resultTime);
-			PlayerPrefs.SetInt("timeBasedBestDead", resultCharacterCount);
+			PlayerPrefs.SetInt("timeBasedBestDead", resultDeadCount);
 		}
 		else {
-			texts[6].text = "Best" + "\n    Time: " + bestTime + "\n    Enemy killed: " + bestCharacter;
+			texts[6].text = "Best" + "\n    Time: " + bestTime + "\n    Enemy killed: " + bestDead;
 		}
 
 		texts[7].text = texts[6].text;
 
 		// Both counts weigh equally, e.g. 30 time and 5 kills give 50 + 300 = 350.
-		int score = resultCharacterCount * 10 + resultTime * 10;
+		int score = resultDeadCount * 10 + resultTime * 10;
 
 		// A zero score is never submitted.
 		if(score > 0)
